@@ -1,0 +1,10 @@
+using UnityEngine;
+/// <summary>
+/// Unity asset that holds the data object together with its path.
+/// </summary>
+[System.Serializable]
+public class EquippableItemDataWrapper : ScriptableObject
+{
+	public string path;
+	public EquippableItemData data;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// \enum FlipAxis
+/// \brief Axis that would get flipped by flipX, flipY or flipZ
+public enum FlipAxis
+{
+    /// <summary>
+    /// Each name lists the plane that stays fixed; the flipped axis is the one left out.
+    /// </summary>
+    YZ = 0,   // flip X
+    XZ = 1,   // flip Y
+    XY = 2,   // flip Z
+    None = 3  //no flip
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+/// \delegate GenericCallback
+/// \brief a generic callback function
+public delegate void GenericCallback(params object[] list);

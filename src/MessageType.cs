@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum MessageType
+{
+    /// <summary>
+    /// Kind of message the game shows.
+    /// </summary>
+    SystemMessage,
+    HelpFriendRequest,
+    HelpFriendReward
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum ParseOperationType
+{
+    /// <summary>
+    /// Kind of request an operation makes.
+    /// </summary>
+    Normal = 0,
+    User,
+    Login
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public enum PowerupState
+{
+    /// <summary>
+    /// Done is -1 and sits outside the 0..2 lifecycle.
+    /// </summary>
+    Done = -1,
+    Activating = 0,
+    Active = 1,
+    Deactivating = 2,
+    
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PurchaseManagerParseReceipt : MonoBehaviour 
+{
+
+	void  Start ()
+	{
+	}
+		
+	
+}

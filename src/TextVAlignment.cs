@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum TextVAlignment
+{
+    /// <summary>
+    /// Vertical text alignment.
+    /// </summary>
+    Center,
+    Top,
+    Bottom,
+}
