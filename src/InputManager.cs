@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 
-public enum Swipe { None, Up, Down, Left, Right };
-
 public class InputManager : MonoBehaviour 
 {
 	public static bool canTouch 		= true;

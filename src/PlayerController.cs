@@ -2,16 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-public enum PlayerState
-{
-	Invalid,
-	Menu,
-	Dying,
-	Dead,
-	Spawning,
-	Active
-}
-
 public class PlayerController : MonoBehaviour
 {
 	internal Transform deathEffectPrefab;
