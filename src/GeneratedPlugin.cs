@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class GeneratedPlugin
+{
+	public static void DebugLog(string message)
+	{
+		Debug.Log(message);
+	}
+
+	public static void DebugLogWarning(string message)
+	{
+		Debug.LogWarning(message);
+	}
+
+	public static void DebugLogError(string message)
+	{
+		Debug.LogError(message);
+	}
+}
