@@ -9,6 +9,8 @@ namespace UnityEngine
 		public bool loop;
 		public bool playOnAwake = true;
 		public bool ignoreListenerVolume;
+		public float minDistance = 1f;
+		public float maxDistance = 500f;
 		public bool isPlaying { get; private set; }
 
 		public void Play()
