@@ -12,6 +12,28 @@ namespace UnityEngine
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		Dictionary<string, AnimationState> states;
+		bool wasActive;
+
+		internal static void Animate(float dt)
+		{
+			foreach (GameObject go in Runtime.Scene())
+				foreach (Animation a in go.GetComponents(typeof(Animation)))
+					a.Tick(dt);
+		}
+
+		// Plays the default clip when its object becomes active, and moves each playing state on.
+		void Tick(float dt)
+		{
+			bool active = go.activeSelf && enabled;
+			if (active && !wasActive && playAutomatically)
+				Play();
+			wasActive = active;
+			if (!active)
+				return;
+			foreach (AnimationState s in new List<AnimationState>(States.Values))
+				if (s.enabled)
+					s.Advance(dt);
+		}
 
 		Dictionary<string, AnimationState> States
 		{
@@ -115,6 +137,27 @@ namespace UnityEngine
 			this.name = name;
 			speed = 1f;
 			wrapMode = clip.wrapMode;
+		}
+
+		internal void Advance(float dt)
+		{
+			float from = time;
+			time += dt * speed;
+			foreach (AnimationEvent e in clip.events)
+				if (speed >= 0f ? Passed(from, time, e.time) : Passed(time, from, e.time))
+					owner.gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
+			WrapMode mode = wrapMode == WrapMode.Default ? owner.wrapMode : wrapMode;
+			if ((mode == WrapMode.Once || mode == WrapMode.Default) && (time >= length || time < 0f))
+				Halt();
+		}
+
+		// Whether an event at `at` lies in (from, to], counting each loop of the clip.
+		bool Passed(float from, float to, float at)
+		{
+			WrapMode mode = wrapMode == WrapMode.Default ? owner.wrapMode : wrapMode;
+			if ((mode == WrapMode.Loop || mode == WrapMode.PingPong) && length > 0f)
+				return Mathf.Floor((to - at) / length) > Mathf.Floor((from - at) / length);
+			return from < at && at <= to || from == 0f && at == 0f && to > 0f;
 		}
 
 		internal void Halt()

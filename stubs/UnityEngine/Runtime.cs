@@ -22,8 +22,6 @@ namespace UnityEngine
 		public static string persistentDataPath = ".";
 		public static string dataPath = ".";
 		public static int screenWidth = 480, screenHeight = 800;
-		public static event Action fixedStep;
-		public static event Action<float> animate;
 
 		public static void BeginScene()
 		{
@@ -37,6 +35,7 @@ namespace UnityEngine
 			quitRequested = false;
 			Time.Reset();
 			Input.Reset();
+			Physics.touching.Clear();
 			PlayerPrefs.Reset();
 			Application.logCallback = null;
 			loading = true;
@@ -121,13 +120,11 @@ namespace UnityEngine
 			{
 				fixedTime -= Time.fixedDeltaTime;
 				Broadcast("FixedUpdate");
-				if (fixedStep != null)
-					fixedStep();
+				Physics.Step();
 			}
 			Broadcast("Update");
 			RunCoroutines();
-			if (animate != null)
-				animate(Time.deltaTime);
+			Animation.Animate(Time.deltaTime);
 			Broadcast("LateUpdate");
 			FlushDestroys();
 			Input.EndFrame();
