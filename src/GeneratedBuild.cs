@@ -1,6 +1,6 @@
 public class GeneratedBuild
 {
-	public static BuildMode type;
+	public static BuildType type = BuildType.Store;
 
 	public static string buildName = "android";
 	public static int svnRevision = 56705;

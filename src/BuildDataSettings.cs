@@ -1,0 +1,5 @@
+[System.Serializable]
+public class BuildDataSettings
+{
+	public BuildSetting[] entries;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class CategoryBucketData
+{
+	public string Abbreviation;
+	public BucketData bucketData;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class EquippableItem : Item
+{
+	[RequireType(typeof(UnityEngine.Transform))]
+	public AssetManagerRef prefab;
+}

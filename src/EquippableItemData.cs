@@ -1,0 +1,5 @@
+[System.Serializable]
+public class EquippableItemData
+{
+	public EquippableItem[] entries;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class GenericItemData
+{
+	public Item[] entries;
+}

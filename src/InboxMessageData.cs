@@ -1,0 +1,5 @@
+[System.Serializable]
+public class InboxMessageData
+{
+	public InboxMessage[] entries;
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public class ItemListing
+{
+	[RequireType(typeof(Item))]
+	public ManagedEntryRef id;
+	public int numberOfItems;
+}
