@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class Projectile : MonoBehaviour
 {
-	public float speed = 60f;
+	public float speed = 40f;
 	public float lifeTime = 2f;
 
 	Vector3 velocity;
