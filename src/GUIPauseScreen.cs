@@ -28,17 +28,17 @@ public class GUIPauseScreen : MUIScreen {
 	}
 
 	/// <summary>
-	/// The dialog opens only on the Up event; every other event is still reported as handled.
+	/// The dialog opens only on the MouseUp event; every other event is still reported as handled.
 	/// </summary>
 	private bool OnBtnRetry(MUIElement element, MUIEvent ev) {
-		if (ev == MUIEvent.Up) {
+		if (ev == MUIEvent.MouseUp) {
 			DialogManager.instance.DoTwoButtonDialog(
 				Util.GetLocalizedString(StringEntry.RestartThisLevelWithNoCoinsCollected),
 				Util.GetLocalizedString(StringEntry.No),
 				RetryConfirmedCallback,
-				Util.GetLocalizedString(StringEntry.No),
+				Util.GetLocalizedString(StringEntry.Yes),
 				null,
-				Util.GetLocalizedString(StringEntry.Yes)
+				Util.GetLocalizedString(StringEntry.No)
 			);
 		}
 		return true;
@@ -54,14 +54,14 @@ public class GUIPauseScreen : MUIScreen {
 	}
 	
 	private bool OnBtnExit(MUIElement element, MUIEvent ev) {		
-		if (ev == MUIEvent.Up) {
+		if (ev == MUIEvent.MouseUp) {
 			DialogManager.instance.DoTwoButtonDialog(
 				Util.GetLocalizedString(StringEntry.GoToMenuWithNoCoinsCollected),
 				Util.GetLocalizedString(StringEntry.MainMenu),
 				QuitConfirmedCallback,
-				Util.GetLocalizedString(StringEntry.Cancel),
+				Util.GetLocalizedString(StringEntry.Yes),
 				null,
-				Util.GetLocalizedString(StringEntry.Yes)
+				Util.GetLocalizedString(StringEntry.Cancel)
 			);
 		}
 		return true;

@@ -132,9 +132,9 @@ public class GUIResultsScreen : MUIScreen {
 				Util.GetLocalizedString(StringEntry.Upgrades) + " " + count + " " + Util.GetLocalizedString(StringEntry.Available) + "\n\n" + Util.GetLocalizedString(StringEntry.ItemsAvailableToPurchase),
 				Util.GetLocalizedString(StringEntry.Play), 
 				OnBtnStoreClicked, 
-				Util.GetLocalizedString(StringEntry.PlayAgain), 
+				Util.GetLocalizedString(StringEntry.GoToStore), 
 				PlayAgainClicked,  
-				Util.GetLocalizedString(StringEntry.GoToStore)
+				Util.GetLocalizedString(StringEntry.PlayAgain)
 			);
 		} else {
 			// A missing counter starts at 1 instead of 0 when no prompt is shown.

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A plain element that groups other elements or objects.
+/// </summary>
+public class MUIObject : MUIElement
+{
+}
