@@ -96,7 +96,7 @@ public class DebugMenu : MonoBehaviour
 
         initialized = true;
         // Release builds hide the menu and skip everything else, including building the list.
-        if (GeneratedBuild.type == BuildMode.release)
+        if (GeneratedBuild.type == GeneratedBuild.Type.Release)
         {
             Disable();
             return;
