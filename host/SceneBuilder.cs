@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 
 public static class SceneBuilder
@@ -35,7 +36,17 @@ public static class SceneBuilder
 				if (!f.IsLiteral && !f.IsInitOnly)
 					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 			if (type.TypeInitializer != null)
-				type.TypeInitializer.Invoke(null, null);
+				RunTypeInitializer(type);
 		}
+	}
+
+	// Reflection runs a type initializer only once per process, so a call to it is emitted to run it again.
+	static void RunTypeInitializer(Type type)
+	{
+		DynamicMethod method = new DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
+		ILGenerator il = method.GetILGenerator();
+		il.Emit(OpCodes.Call, type.TypeInitializer);
+		il.Emit(OpCodes.Ret);
+		method.Invoke(null, null);
 	}
 }

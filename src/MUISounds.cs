@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Plays the UI's 2D sounds through the AudioSource on its object.
 /// </summary>
+[RequireComponent(typeof(AudioSource))]
 public class MUISounds : MonoBehaviour
 {
 	public AudioClip uiSelect;

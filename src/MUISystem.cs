@@ -22,7 +22,7 @@ public class MUISystem : MonoBehaviour
 	private static List<MUIElement> enabledElements = new List<MUIElement>();
 	private static List<MUIElement> rootElements = new List<MUIElement>();
 
-	// One slot per finger id; the mouse uses slot 0.
+	// One slot per touch, by its index; the mouse uses slot 0.
 	public MUIMouseInfo[] mouseInfo = { new MUIMouseInfo(), new MUIMouseInfo(), new MUIMouseInfo(), new MUIMouseInfo(), new MUIMouseInfo() };
 
 	private MUIElement dialog;
@@ -110,14 +110,11 @@ public class MUISystem : MonoBehaviour
 	{
 		if (Input.touchCount > 0)
 		{
-			for (int i = 0; i < Input.touchCount; ++i)
+			for (int i = 0; i < Input.touchCount && i < mouseInfo.Length; ++i)
 			{
 				Touch touch = Input.GetTouch(i);
-				if (touch.fingerId < mouseInfo.Length)
-				{
-					UpdatePointer(mouseInfo[touch.fingerId], touch.position, touch.phase == TouchPhase.Began,
-						touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled);
-				}
+				UpdatePointer(mouseInfo[i], touch.position, touch.phase == TouchPhase.Began,
+					touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled);
 			}
 		}
 		else
