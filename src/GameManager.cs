@@ -112,6 +112,40 @@ public class GameManager : MonoBehaviour
 		GUIInGameCurrencyStoreScreen.instance.OnBtnCoinsClicked(null);
 	}
 
+	public void FacebookPost(int amount, MUIElement element)
+	{
+		Application.OpenURL(MasterObject.synchedBuild.facebookURL);
+		GrantSocialReward("HasSharedApp", SocialEventType.Facebook, "Share", amount, element);
+	}
+
+	public void FacebookLike(int amount, MUIElement element)
+	{
+		Application.OpenURL(MasterObject.synchedBuild.facebookURL);
+		GrantSocialReward("HasLikedApp", SocialEventType.Facebook, "Like", amount, element);
+	}
+
+	public void TwitterPost(int amount, MUIElement element)
+	{
+		Application.OpenURL(MasterObject.synchedBuild.twitterURL);
+		GrantSocialReward("HasTweetedApp", SocialEventType.Twitter, "Tweet", amount, element);
+	}
+
+	public void AskForReview(int amount, MUIElement element)
+	{
+		ReviewManager.AskForReviewNow();
+		GrantSocialReward("HasReviewedApp", SocialEventType.AskForReview, "Review", amount, element);
+	}
+
+	// The save flag marks the free reward row complete, so each is granted once.
+	private void GrantSocialReward(string savedFlag, SocialEventType type, string action, int amount, MUIElement element)
+	{
+		SaveDataInterface.Set(savedFlag, true);
+		InventoryManager.instance.baseCurrency += amount;
+		AnalyticsManager.SendSocialEvent(type, action, amount.ToString());
+		SaveDataInterface.Save();
+		ListEntryData.RefreshEntries(element);
+	}
+
 	private void Awake()
 	{
 		if (!string.IsNullOrEmpty(MasterObject.build.applifierId))

@@ -5,7 +5,7 @@ public enum MessageType
     /// <summary>
     /// Kind of message the game shows.
     /// </summary>
-    SystemMessage,
+    System,
     HelpFriendRequest,
     HelpFriendReward
 }

@@ -23,6 +23,12 @@ namespace UnityEngine
 			Runtime.quitRequested = true;
 		}
 
+		// No browser here: the page the game would open is logged.
+		public static void OpenURL(string url)
+		{
+			Debug.Log("OpenURL: " + url);
+		}
+
 		public static void RegisterLogCallback(LogCallback handler)
 		{
 			logCallback = handler;
