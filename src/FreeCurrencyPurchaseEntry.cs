@@ -33,7 +33,7 @@ public class FreeCurrencyPurchaseEntry : ListEntryData
 		replacements["description"] = this.description;
 		// The entry is passed with the callback so PurchaseClickCallback can read it back from
 		// element.customData.
-		replacements["button"] = new MUIButton.ButtonReplacementData(this.PurchaseClickCallback, this);
+		replacements["button"] = new MUIButton.ButtonReplacementData(PurchaseClickCallback, this);
 
 		Util.DoReplacements(t, replacements);
 		
