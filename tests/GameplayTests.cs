@@ -1,24 +1,15 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class GameplayTests
 {
-	class CountingPickup : CollectibleBase
-	{
-		public int collected;
-
-		public override void Collect()
-		{
-			collected++;
-		}
-	}
-
+	// An empty scene, with the game's static fields as a new process has them.
 	static void BeginScene()
 	{
+		SceneBuilder.Build(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
 		Runtime.BeginScene();
-		Runtime.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-		Directory.CreateDirectory(Runtime.persistentDataPath);
 	}
 
 	static GameObject Body(Vector3 position, TagComponent.Tag tag)
@@ -28,21 +19,6 @@ public class GameplayTests
 		if (tag != TagComponent.Tag.Untagged)
 			go.AddComponent<TagComponent>().type = tag;
 		return go;
-	}
-
-	[Fact]
-	public void PickupsAreCollectedOnlyByTheCollectorAndMissiles()
-	{
-		BeginScene();
-		GameObject pickup = new GameObject("pickup", typeof(Rigidbody), typeof(CountingPickup));
-		pickup.AddComponent<SphereCollider>().isTrigger = true;
-		Body(Vector3.zero, TagComponent.Tag.Collector);
-		Body(Vector3.zero, TagComponent.Tag.Projectile);
-		Body(Vector3.zero, TagComponent.Tag.Player);
-		Body(Vector3.zero, TagComponent.Tag.Untagged);
-		Runtime.EndScene();
-		Runtime.Step(1f / 30f);
-		Assert.Equal(2, pickup.GetComponent<CountingPickup>().collected);
 	}
 
 	[Fact]
@@ -84,5 +60,143 @@ public class GameplayTests
 		for (int i = 0; i < 30; i++)
 			Runtime.Step(1f / 30f);
 		Assert.Empty(Object.FindObjectsOfType(typeof(AudioSource)));
+	}
+
+	// A run's frame: GameManager (switched off, its state set to Gameplay so game time runs), a
+	// player with a collector, a level generator and the HUD parts the pickups and powerups use.
+	static PlayerController BeginRun()
+	{
+		BeginScene();
+		MasterObject._build = new BuildSetting();
+		SaveDataInterface.Initialize(new GameObject("save"), false);
+		new GameObject("game", typeof(GameManager)).GetComponent<GameManager>().enabled = false;
+		new GameObject("level", typeof(LevelGenerator)).GetComponent<LevelGenerator>().enabled = false;
+		new GameObject("system", typeof(SystemIdentifier));
+		GameManager.state = GameState.Gameplay;
+		PlayerController player = new GameObject("player", typeof(BoxCollider), typeof(PlayerController)).GetComponent<PlayerController>();
+		player.enabled = false;
+		player.shipDriftParent = new GameObject("ShipDriftParent").transform;
+		GameObject collector = Body(Vector3.zero, TagComponent.Tag.Collector);
+		collector.AddComponent<Rigidbody>();
+		player.coinCollector = collector.transform;
+		GameManager.playerController = player;
+		GameObject hud = new GameObject("hud", typeof(GUIHudScreen));
+		hud.transform.parent = new GameObject("screens", typeof(ParentOfDisabled)).transform;
+		GUIHudScreen screen = hud.GetComponent<GUIHudScreen>();
+		screen.scoreText = new GameObject("score", typeof(BitmapTextRenderer)).GetComponent<BitmapTextRenderer>();
+		screen.coinsText = new GameObject("coins", typeof(BitmapTextRenderer)).GetComponent<BitmapTextRenderer>();
+		screen.autoPilotText = new GameObject("autopilot", typeof(Animation), typeof(MUIScreen)).GetComponent<MUIScreen>();
+		screen.autoPilotReticle = new GameObject("reticle").transform;
+		hud.active = false;
+		return player;
+	}
+
+	[Fact]
+	public void OnlyTheCollectorTakesACoinWhichCountsOnceItReachesTheShip()
+	{
+		BeginRun();
+		GameObject asset = new GameObject("coin", typeof(CollectibleCoin));
+		asset.AddComponent<SphereCollider>().isTrigger = true;
+		Transform prefab = Runtime.MakePrefab(asset).transform;
+		Transform coin = Pool.Instantiate(prefab, new Vector3(0f, 0f, 5f), Quaternion.identity);
+		Body(coin.position, TagComponent.Tag.Player).AddComponent<Rigidbody>();
+		Body(coin.position, TagComponent.Tag.Untagged).AddComponent<Rigidbody>();
+		Runtime.EndScene();
+		for (int i = 0; i < 10; i++)
+			Runtime.Step(1f / 30f);
+		Assert.Equal(0, GameManager.instance.coins);
+		coin.position = Vector3.zero;
+		for (int i = 0; i < 5; i++)
+			Runtime.Step(1f / 30f);
+		Assert.Equal(0, GameManager.instance.coins);
+		for (int i = 0; i < 5; i++)
+			Runtime.Step(1f / 30f);
+		Assert.Equal(1, GameManager.instance.coins);
+		Assert.Equal(100f, GameManager.instance.score);
+		Assert.False(coin.gameObject.active);
+		Assert.Same(coin, Pool.Instantiate(prefab, Vector3.zero, Quaternion.identity));
+		Assert.Equal(1, GameManager.instance.coins);
+	}
+
+	[Fact]
+	public void AutopilotRunsItsTimeFromTheLastPickupAndEndsOnlyWhereItMay()
+	{
+		PlayerController player = BeginRun();
+		Runtime.EndScene();
+		player.AddPowerup(new PowerupReviveAutoPilot());
+		Powerup autopilot = Assert.Single(player.powerups);
+		Assert.True(player.powerupAutoPilot);
+		Assert.True(GUIHudScreen.instance.autoPilotReticle.gameObject.active);
+		for (int i = 0; i < 60; i++)
+			autopilot.OnUpdate(1f / 30f);
+		player.AddPowerup(new PowerupReviveAutoPilot());
+		Assert.Same(autopilot, Assert.Single(player.powerups));
+		for (int i = 0; i < 85; i++)
+			autopilot.OnUpdate(1f / 30f);
+		autopilot.canDeactivate = false;
+		for (int i = 0; i < 30; i++)
+			autopilot.OnUpdate(1f / 30f);
+		Assert.True(player.powerupAutoPilot);
+		autopilot.canDeactivate = true;
+		autopilot.OnUpdate(1f / 30f);
+		autopilot.OnUpdate(1f / 30f);
+		Assert.False(player.powerupAutoPilot);
+		Assert.False(GUIHudScreen.instance.autoPilotReticle.gameObject.active);
+		Assert.Empty(player.powerups);
+	}
+
+	[Fact]
+	public void AMissileHomesOnATargetAndDestroysItsObstacle()
+	{
+		BeginRun();
+		GameObject obstacle = new GameObject("obstacle", typeof(LegoObstacle));
+		obstacle.GetComponent<LegoObstacle>().numberOfHits = 1;
+		GameObject target = new GameObject("target", typeof(CollectiblePowerup));
+		target.GetComponent<CollectiblePowerup>().powerup = PowerupTypes.DestroyObstacle;
+		target.AddComponent<SphereCollider>().isTrigger = true;
+		target = Pool.Instantiate(Runtime.MakePrefab(target).transform, new Vector3(3f, 0f, 20f), Quaternion.identity).gameObject;
+		target.transform.parent = obstacle.transform;
+		GameObject missile = Body(Vector3.zero, TagComponent.Tag.Projectile);
+		missile.AddComponent<Rigidbody>();
+		missile.AddComponent<Projectile>();
+		missile = Pool.Instantiate(Runtime.MakePrefab(missile).transform, new Vector3(0f, 0f, 2f), Quaternion.identity).gameObject;
+		Projectile projectile = missile.GetComponent<Projectile>();
+		Runtime.EndScene();
+		projectile.Fire(Vector3.forward, Vector3.up, 1f);
+		Assert.True(target.GetComponent<CollectiblePowerup>().IsTargeted());
+		for (int i = 0; i < 30; i++)
+			Runtime.Step(1f / 30f);
+		Assert.Equal(1, GameManager.instance.shotHits);
+		Assert.Equal(1, GameManager.instance.targetsHit);
+		Assert.Equal(1, GameManager.instance.obstaclesDestroyed);
+		Assert.False(missile.active);
+		Assert.False(target.active);
+		Assert.False(target.GetComponent<CollectiblePowerup>().IsTargeted());
+	}
+
+	[Fact]
+	public void AShortDragIsATapAndALongOneASwipeUnlessTheTouchIsOnTheUI()
+	{
+		BeginRun();
+		new GameObject("ui", typeof(MUISystem));
+		new GameObject("button", typeof(MUIButton)).GetComponent<MUIButton>().acceptsInput = true;
+		InputManager input = new GameObject("input", typeof(InputManager)).GetComponent<InputManager>();
+		Runtime.EndScene();
+		List<Swipe> got = new List<Swipe>();
+		InputManager.GotTouch += got.Add;
+		Vector2[] positions = { new Vector2(100f, 100f), new Vector2(130f, 100f), new Vector2(100f, 300f) };
+		for (int i = 0; i < positions.Length; i++)
+		{
+			Runtime.SetTouches(new Touch { position = positions[i], phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved });
+			Runtime.Step(1f / 30f);
+			input.DoUpdate();
+		}
+		Runtime.SetTouches();
+		Runtime.Step(1f / 30f);
+		input.DoUpdate();
+		Runtime.SetTouches(new Touch { position = new Vector2(Screen.width / 2, Screen.height / 2), phase = TouchPhase.Began });
+		Runtime.Step(1f / 30f);
+		input.DoUpdate();
+		Assert.Equal(new[] { Swipe.None, Swipe.None, Swipe.Up, Swipe.Up }, got);
 	}
 }
