@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class UITests
+{
+	static T Add<T>(string name, Transform parent, float x) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = new Vector3(x, 0f, 0f);
+		return go.AddComponent<T>();
+	}
+
+	// A 100 x 40 image that takes input, x pixels right of the screen's centre.
+	static T Image<T>(string name, Transform parent, float x) where T : MUIImage
+	{
+		T image = Add<T>(name, parent, x);
+		image.acceptsInput = true;
+		image.textureAsset = ScriptableObject.CreateInstance<MUITextureAsset>();
+		image.textureAsset.texture = new Texture2D(100, 40);
+		image.textureAsset.pixelRect = new Rect(0f, 0f, 100f, 40f);
+		return image;
+	}
+
+	static void BeginScene()
+	{
+		SceneBuilder.Build(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+		Runtime.BeginScene();
+		new GameObject("UI", typeof(MUISystem), typeof(MUISystemOptions), typeof(MUISounds), typeof(AudioSource));
+	}
+
+	static void Step()
+	{
+		Runtime.Step(1f / 30f);
+	}
+
+	// A touch that goes down at one point and up at another, x pixels right of the centre.
+	static void Touch(float downX, float upX)
+	{
+		Runtime.SetTouches(new Touch { position = new Vector2(240f + downX, 400f), phase = TouchPhase.Began });
+		Step();
+		Runtime.SetTouches(new Touch { position = new Vector2(240f + upX, 400f), phase = TouchPhase.Ended });
+		Step();
+		Runtime.SetTouches();
+		Step();
+	}
+
+	[Fact]
+	public void TouchOnTutorialToggleReachesOptionsScreenClickHandler()
+	{
+		BeginScene();
+		SaveDataInterface.Initialize(new GameObject("save"), false);
+		Analytics.StartGoogleSession("id", "domain");
+		GUIOptionsScreen options = Add<GUIOptionsScreen>("Options", null, 0f);
+		options.tutorialToggle = Image<MUIButton>("Tutorial", options.transform, 0f);
+		BitmapTextRenderer label = Add<BitmapTextRenderer>("TutorialText", options.transform, 0f);
+		label.replacementKey = "buttontext";
+		Runtime.EndScene();
+		Step();
+
+		// Released off the button: no click.
+		Touch(30f, 200f);
+		Assert.True((bool)SaveDataInterface.Get("IsTutorialActive"));
+		Touch(30f, 30f);
+		Assert.False((bool)SaveDataInterface.Get("IsTutorialActive"));
+		Assert.Equal("Tutorial: Disabled", label.text);
+	}
+
+	static void AddString(int id, string text)
+	{
+		if (!JsonManager.ManagedEntriesDictionary.ContainsKey(typeof(LocalizedStringEntry)))
+			JsonManager.ManagedEntriesDictionary[typeof(LocalizedStringEntry)] = new Dictionary<int, ManagedEntry>();
+		JsonManager.ManagedEntriesDictionary[typeof(LocalizedStringEntry)][id] = new LocalizedStringEntry { id = id, English = text };
+	}
+
+	[Fact]
+	public void TwoButtonDialogButtonsRunTheirOwnCallbackAndClose()
+	{
+		BeginScene();
+		new GameObject("master", typeof(MasterObject)).GetComponent<MasterObject>().enabled = false;
+		AddString(StringEntry.Yes, "Yes");
+		AddString(StringEntry.No, "No");
+		DialogManager dialogs = new GameObject("Dialogs").AddComponent<DialogManager>();
+		MUIScreen dialog = Add<MUIScreen>("TwoButtonDialog", null, 0f);
+		Image<MUIButton>("Ok", dialog.transform, -100f).replacementKey = "ok_button";
+		Image<MUIButton>("Cancel", dialog.transform, 100f).replacementKey = "cancel_button";
+		Add<BitmapTextRenderer>("OkText", dialog.transform, -100f).replacementKey = "okbuttontext";
+		Add<BitmapTextRenderer>("CancelText", dialog.transform, 100f).replacementKey = "cancelbuttontext";
+		dialogs.TwoButtonDialogPrefab = Runtime.MakePrefab(dialog.gameObject).transform;
+		GUIPauseScreen pause = Add<GUIPauseScreen>("Pause", null, 0f);
+		Image<MUIButton>("BtnRetry", pause.transform, 0f);
+		Runtime.EndScene();
+		dialogs.Init();
+		Step();
+
+		// The pause screen's retry asks "Yes" (restart) or "No" (stay); "No" only closes the dialog.
+		Touch(0f, 0f);
+		Assert.True(dialogs.DialogActive());
+		Assert.Equal("Yes", GameObject.Find("OkText").GetComponent<BitmapTextRenderer>().text);
+		Assert.Equal("No", GameObject.Find("CancelText").GetComponent<BitmapTextRenderer>().text);
+		Touch(100f, 100f);
+		Assert.False(dialogs.DialogActive());
+		Assert.True(pause.enabled);
+
+		string pressed = "";
+		foreach (float x in new float[] { -100f, 100f })
+		{
+			dialogs.DoTwoButtonDialog("message", "title", e => pressed += "ok ", "OK", e => pressed += "cancel ", "Cancel");
+			Touch(x, x);
+			Assert.False(dialogs.DialogActive());
+		}
+		Assert.Equal("ok cancel ", pressed);
+	}
+
+	[Fact]
+	public void DraggingMusicSliderStoresMusicVolume()
+	{
+		BeginScene();
+		MUISlider slider = Image<MUISlider>("Music", null, 0f);
+		slider.maximumSlidePixels = 200f;
+		slider.gameObject.AddComponent<SliderMusic>();
+		slider.gameObject.AddComponent<MUIListScroller>();
+		Runtime.EndScene();
+
+		// The handle shows the default volume, 0.75, at 150 pixels; dragging it 100 pixels left gives 0.25.
+		foreach (float x in new float[] { 150f, 150f, 50f })
+		{
+			Runtime.SetMouse(new Vector3(240f + x, 400f, 0f), true);
+			Step();
+		}
+		Runtime.SetMouse(new Vector3(290f, 400f, 0f), false);
+		Step();
+		Assert.Equal(0.25f, PlayerPrefs.GetFloat("Music Volume"), 3);
+	}
+}
