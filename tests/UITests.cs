@@ -134,4 +134,29 @@ public class UITests
 		Step();
 		Assert.Equal(0.25f, PlayerPrefs.GetFloat("Music Volume"), 3);
 	}
+
+	[Fact]
+	public void ChallengeNotificationsShowInTurnForTheirAnimationAndThenHide()
+	{
+		BeginScene();
+		GUIChallengeNotificationScreen screen = Add<GUIChallengeNotificationScreen>("Notification", null, 0f);
+		Animation animation = screen.gameObject.AddComponent<Animation>();
+		animation.clips = new[] { new AnimationClip { name = "NotificationOn", length = 1f } };
+		screen.gameObject.AddComponent<MUIAnimator>().animationData.Add(new MUIAnimationData { animation = animation, animClipName = "NotificationOn" });
+		BitmapTextRenderer details = Add<BitmapTextRenderer>("Details", screen.transform, 0f);
+		details.replacementKey = "details";
+		Runtime.EndScene();
+		Step();
+
+		screen.ShowNotification("first");
+		screen.ShowNotification("second");
+		Assert.Equal("first", details.text);
+		for (int i = 0; i < 31; i++)
+			Step();
+		Assert.Equal("second", details.text);
+		Assert.True(screen.enabled);
+		for (int i = 0; i < 31; i++)
+			Step();
+		Assert.False(screen.enabled);
+	}
 }
