@@ -1,5 +1,7 @@
 // Does the engine's part: loads the scene, runs frames at a fixed step and carries out the typed commands.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -38,7 +40,8 @@ public class Host
 		Runtime.quitRequested = true;
 	}
 
-	// One command a line: wait SECONDS, key NAME, tilt DEGREES, background, foreground, quit.
+	// One command a line: wait SECONDS, tap NAME, swipe left|right|up|down, tilt DEGREES, key NAME, background,
+	// foreground, show, quit.
 	public void Do(string line)
 	{
 		string[] words = line.Trim().Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -49,6 +52,15 @@ public class Host
 		{
 			case "wait":
 				Wait(float.Parse(arg, CultureInfo.InvariantCulture));
+				break;
+			case "tap":
+				Tap(arg);
+				break;
+			case "swipe":
+				Swipe(arg);
+				break;
+			case "show":
+				Show();
 				break;
 			case "key":
 				Runtime.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
@@ -71,5 +83,60 @@ public class Host
 				Console.WriteLine("unknown command: " + line);
 				break;
 		}
+	}
+
+	static IEnumerable<T> Live<T>() where T : Component
+	{
+		foreach (GameObject go in Runtime.Scene())
+			if (go.active)
+				foreach (T c in go.GetComponents(typeof(T)))
+					if (!(c is Behaviour) || (c as Behaviour).enabled)
+						yield return c;
+	}
+
+	// A touch at the centre of the named, enabled element's screen bounds, pressed for a frame and lifted.
+	public bool Tap(string name)
+	{
+		MUIElement element = Live<MUIElement>().FirstOrDefault(e => e.name == name && e.acceptsInput);
+		if (element == null)
+		{
+			Console.WriteLine("tap: no enabled element named " + name);
+			return false;
+		}
+		Rect bounds = element.GetScreenBounds();
+		Vector2 at = new Vector2(element.transform.position.x + bounds.center.x + Screen.width * 0.5f, element.transform.position.y + bounds.center.y + Screen.height * 0.5f);
+		Touch(at, at);
+		return true;
+	}
+
+	// A drag of a third of the screen's height from its centre.
+	public void Swipe(string direction)
+	{
+		Vector2 from = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+		float d = Screen.height / 3f;
+		Vector2 delta = direction == "left" ? new Vector2(-d, 0f) : direction == "right" ? new Vector2(d, 0f) : direction == "up" ? new Vector2(0f, d) : new Vector2(0f, -d);
+		Touch(from, from + delta);
+	}
+
+	void Touch(Vector2 from, Vector2 to)
+	{
+		Runtime.SetTouches(new Touch { fingerId = 0, position = from, phase = TouchPhase.Began });
+		Frames(1);
+		Runtime.SetTouches(new Touch { fingerId = 0, position = to, deltaPosition = to - from, phase = TouchPhase.Moved });
+		Frames(1);
+		Runtime.SetTouches(new Touch { fingerId = 0, position = to, phase = TouchPhase.Ended });
+		Frames(1);
+		Runtime.SetTouches();
+		Frames(1);
+	}
+
+	// The text of the enabled text elements of the enabled screens.
+	public void Show()
+	{
+		foreach (MUIScreen screen in Live<MUIScreen>())
+			if (screen.GetScreenParent() == screen)
+				foreach (BitmapTextRenderer text in screen.GetComponentsInChildren<BitmapTextRenderer>())
+					if (text.enabled && text.text != "")
+						Console.WriteLine(screen.name + "/" + text.name + ": " + text.text.Replace("\n", " "));
 	}
 }
