@@ -1,0 +1,149 @@
+using System.Collections;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class CoreTests
+{
+	const int ShipSlot = 2141440641, DecalSlot = 1016102491, DefaultShip = 1181537803, DefaultDecal = 1377573033;
+	const int AutoRepair = 350629903;
+
+	static string NewFolder()
+	{
+		return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+	}
+
+	static EquippableSlot Slot(int id, int defaultItem)
+	{
+		EquippableSlot slot = new EquippableSlot();
+		slot.id = id;
+		slot.defaultItem = defaultItem;
+		return slot;
+	}
+
+	// One start of the game as far as saving goes: the data it needs, the save-keeping components
+	// on the master object, and the save read from the folder.
+	static GameObject Start(string folder, bool deleteExisting = false)
+	{
+		AnalyticsSettingsData analytics = new AnalyticsSettingsData();
+		analytics.categoryBuckets = new CategoryBucketData[0];
+		analytics.buckets = new BucketData[0];
+		JsonManager.JsonData[JsonAssetDictionary.ANALYTICS_SETTINGS] = analytics;
+		EquipmentData equipment = new EquipmentData();
+		equipment.entries = new[] { Slot(ShipSlot, DefaultShip), Slot(DecalSlot, DefaultDecal) };
+		JsonManager.JsonData[JsonAssetDictionary.EQUIPMENT_SLOTS] = equipment;
+		ChallengeEntry challenge = new ChallengeEntry();
+		challenge.id = 123456789;
+		challenge.displayName = "0022_50coins";
+		challenge.requiredScore = 50;
+		JsonManager.CatalogEntry(typeof(ChallengeEntry), challenge);
+		ChallengeData challenges = new ChallengeData();
+		challenges.entries = new[] { challenge };
+		JsonManager.JsonData[JsonAssetDictionary.CHALLENGE_DATA] = challenges;
+		ChallengesListData list = new ChallengesListData();
+		list.entries = new[] { new ManagedEntryRef(challenge.id) };
+		JsonManager.JsonData[JsonAssetDictionary.CHALLENGE_LIST] = list;
+
+		Runtime.BeginScene();
+		Runtime.persistentDataPath = folder;
+		GameObject master = new GameObject("MasterObject", typeof(AnalyticsManager), typeof(SimpleInventoryManager),
+			typeof(EquipmentManager), typeof(ChallengeManager));
+		Runtime.EndScene();
+		SaveDataInterface.Initialize(master, deleteExisting);
+		return master;
+	}
+
+	[Fact]
+	public void PurchaseWithoutEnoughCoinsIsRefused()
+	{
+		Start(NewFolder());
+		InventoryManager.instance.baseCurrency = 99;
+		Assert.False(InventoryManager.instance.AttemptPurchase(100, 0, AutoRepair));
+		Assert.Equal(99, InventoryManager.instance.baseCurrency);
+		Assert.Equal(0, InventoryManager.instance.GetItemCount(AutoRepair));
+	}
+
+	[Fact]
+	public void PurchaseAndEquipmentLandInTheNextStartsSave()
+	{
+		string folder = NewFolder();
+		Start(folder);
+		Assert.Equal(1, InventoryManager.instance.GetItemCount(DefaultShip));
+		InventoryManager.instance.baseCurrency = 250;
+		Assert.True(InventoryManager.instance.AttemptPurchase(100, 0, 209248502));
+		EquipmentManager.instance.equipmentSlots[ShipSlot] = 209248502;
+		SaveDataInterface.Save();
+
+		Start(folder);
+		Assert.Equal(150, InventoryManager.instance.baseCurrency);
+		Assert.Equal(1, InventoryManager.instance.GetItemCount(209248502));
+		Assert.Equal(209248502, EquipmentManager.instance.equipmentSlots[ShipSlot]);
+		Assert.Equal(DefaultDecal, EquipmentManager.instance.equipmentSlots[DecalSlot]);
+	}
+
+	[Fact]
+	public void ChallengeScoreByNameIsClampedAndKept()
+	{
+		string folder = NewFolder();
+		Start(folder);
+		ChallengeManager.instance.AddScore(Entry.Ref("0022_50coins"), 30);
+		ChallengeManager.instance.AddScore(Entry.Ref("0022_50coins"), 30);
+
+		Start(folder);
+		Assert.Equal(50, ChallengeManager.instance.GetScore(123456789));
+		Assert.True(ChallengeManager.instance.IsComplete(123456789));
+	}
+
+	[Fact]
+	public void SavedValuesComeBackWithTheirDefaultsTypes()
+	{
+		string folder = NewFolder();
+		Start(folder);
+		SaveDataInterface.Set("Multiplier", 2.5f);
+		SaveDataInterface.Set("IsTutorialActive", false);
+		SaveDataInterface.Set("HighScore", 1234);
+		SaveDataInterface.Set("PausedDateTime", "2013-03-22T15:00:00Z");
+		SaveDataInterface.Save();
+
+		Start(folder);
+		Assert.Equal(2.5f, (float)SaveDataInterface.Get("Multiplier"));
+		Assert.False((bool)SaveDataInterface.Get("IsTutorialActive"));
+		Assert.Equal(1234, (int)SaveDataInterface.Get("HighScore"));
+		Assert.Equal("2013-03-22T15:00:00Z", (string)SaveDataInterface.Get("PausedDateTime"));
+		Assert.IsType<Hashtable>(SaveDataInterface.Get("AnalyticsManager_UniqueIdentifiers"));
+	}
+
+	[Fact]
+	public void DeletingTheSaveStartsOverFromTheDefaults()
+	{
+		string folder = NewFolder();
+		Start(folder);
+		SaveDataInterface.Set("HighScore", 1234);
+		InventoryManager.instance.baseCurrency = 500;
+		SaveDataInterface.Save();
+
+		Start(folder, true);
+		Assert.Equal(0, InventoryManager.instance.baseCurrency);
+		Start(folder);
+		Assert.Equal(0, (int)SaveDataInterface.Get("HighScore"));
+		Assert.Equal(0, InventoryManager.instance.baseCurrency);
+	}
+
+	[Fact]
+	public void TuningWeightsResetOnceEveryCapOfAGroupIsReached()
+	{
+		Runtime.BeginScene();
+		LegoObstacle coin = new GameObject("coin").AddComponent<LegoObstacle>();
+		coin.category = ObstacleCategory.Coins;
+		coin.difficulty = ObstacleDifficulty.Easy;
+		Runtime.EndScene();
+		GameManager.curTuningData = new TuningDataEntry();
+		TuningDataEntry.ClearSpawnCounts();
+		TuningDataEntry.ClearTotalSpawnCounts();
+
+		TuningDataEntry.LogSpawnOfObstacle(coin);
+		Assert.Equal(0, TuningDataEntry.difficultyWeights_Coins[(int)ObstacleDifficulty.Easy]);
+		Assert.Equal(1, TuningDataEntry.total_difficultyWeights_Coins[(int)ObstacleDifficulty.Easy]);
+		Assert.Equal(1, TuningDataEntry.categoryWeights[(int)ObstacleCategory.Coins]);
+	}
+}
