@@ -24,9 +24,13 @@ public abstract class InventoryManager : Saveable
 	internal abstract ManagedEntry GetItem(int item);
 	internal abstract void SetItemCount(int item, int count);
 
+	[System.Obsolete("Please use baseCurrency instead")]
 	public abstract void AddBaseCurrency(int amount);
+	[System.Obsolete("Please use premiumCurrency instead")]
 	public abstract void AddPremiumCurrency(int amount);
+	[System.Obsolete("Please use baseCurrency instead")]
 	public abstract int GetBaseCurrency();
+	[System.Obsolete("Please use premiumCurrency instead")]
 	public abstract int GetPremiumCurrency();
 
 	/// <summary>
