@@ -1,5 +1,6 @@
 /// <summary>
-/// Every member returns without effect, and isSessionValid always returns false.
+/// init and login return without effect, isSessionValid always returns false, and a graph request
+/// answers at once that there is no session.
 /// </summary>
 public class DALVEROFacebookBinding
 {
@@ -18,5 +19,11 @@ public class DALVEROFacebookBinding
 	public static void login()
 	{
 		
+	}
+	
+	
+	public static void graphRequest( string graphPath, System.Action<string, object> completionHandler )
+	{
+		completionHandler( "no valid session", null );
 	}
 }

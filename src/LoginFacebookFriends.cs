@@ -43,6 +43,7 @@ public class LoginFacebookFriends : LoginObject {
 	{
 		LoginMasterObject.instance.DoStatusDialog(); 
 		yield return 0; // wait for the warning dialogs to actually appear
+		DALVEROFacebookBinding.graphRequest("me/friends", RecordFacebookFriends);
 	}
 	
 	public void RecordFacebookFriends(string error, object resultObject) {

@@ -22,6 +22,7 @@ public class LoginFacebookMe : LoginObject {
 	{
 		LoginMasterObject.instance.DoStatusDialog(); 
 		yield return 0; // wait for the warning dialogs to actually appear
+		DALVEROFacebookBinding.graphRequest("me", RecordSelf);
 	}
 	
 	void RecordSelf(string error, object obj) {
