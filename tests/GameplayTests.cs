@@ -8,7 +8,7 @@ public class GameplayTests
 	// An empty scene, with the game's static fields as a new process has them.
 	static void BeginScene()
 	{
-		SceneBuilder.Build(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+		SceneBuilder.Prepare(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
 		Runtime.BeginScene();
 	}
 
