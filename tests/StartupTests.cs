@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class StartupTests
+{
+	// A start of the host's scene in that save folder, run until the main menu shows; what it printed goes to log.
+	static Host Start(string folder, StringWriter log)
+	{
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			Host host = new Host(folder);
+			host.Wait(10f);
+			return host;
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+	}
+
+	[Fact]
+	public void StartupReachesTheMenuWithTheDataLoadedAndNoError()
+	{
+		StringWriter log = new StringWriter();
+		Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), log);
+		Assert.Equal(GameState.Menu, GameManager.state);
+		Assert.True(GUIMainScreen.instance.enabled);
+		Assert.NotNull(MasterObject.synchedBuild);
+		Assert.Contains("GameState: StartupDelay => IntroCutscene", log.ToString());
+		Assert.DoesNotContain("Error:", log.ToString());
+		Assert.DoesNotContain("Exception:", log.ToString());
+	}
+
+	[Theory]
+	[InlineData("BtnObjectives", 37)]
+	[InlineData("BtnStats", 26)]
+	[InlineData("BtnStore", 21)]
+	public void AScreenOpenedFromTheMenuShowsItsRowsAndBackReturns(string button, int rows)
+	{
+		Host host = Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), new StringWriter());
+		host.Do("tap " + button);
+		MUIList list = Assert.Single(Object.FindObjectsOfType(typeof(MUIList))) as MUIList;
+		Assert.Equal(rows, list.GetDynamicLength());
+		Assert.False(GUIMainScreen.instance.enabled);
+		host.Do("tap BtnBack");
+		Assert.Empty(Object.FindObjectsOfType(typeof(MUIList)));
+		Assert.True(GUIMainScreen.instance.enabled);
+	}
+
+	[Fact]
+	public void ASecondStartReadsBackTheSaveAndPlayerPrefsOfTheFirst()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		Host first = Start(folder, new StringWriter());
+		Assert.True((bool)SaveDataInterface.Get("IsTutorialActive"));
+		first.Do("tap BtnOptions");
+		first.Do("tap tutorialToggle");
+		first.Quit();
+		Start(folder, new StringWriter());
+		Assert.Equal(GameState.Menu, GameManager.state);
+		// The save keeps the tutorial off, and PlayerPrefs tell start-up not to force it on again.
+		Assert.False((bool)SaveDataInterface.Get("IsTutorialActive"));
+	}
+}
