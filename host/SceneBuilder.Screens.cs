@@ -130,7 +130,7 @@ public static partial class SceneBuilder
 		return screen;
 	}
 
-	// The screens of a run beside the HUD: fade, pause, resume, results and the objective notification.
+	// The screens of a run beside the HUD: fade, pause, resume, results, the objective notification and the debug read-outs.
 	static void PlayScreens()
 	{
 		GUIFadeScreen fade = Screen<GUIFadeScreen>();
@@ -175,6 +175,17 @@ public static partial class SceneBuilder
 		Text(notification, "details", 0f, 300f, "", "details");
 		Animator(notification, "NotificationOn");
 		Screens(notification);
+		GUIDebugScreen debug = Screen<GUIDebugScreen>();
+		debug.dynamicParent = Obj("dynamicParent", debug.transform).transform;
+		debug.staticParent = Obj("staticParent", debug.transform).transform;
+		debug.fpsText = Text(debug, "fpsText", -150f, 390f);
+		debug.multiplierText = Text(debug, "multiplierText", -150f, 375f);
+		debug.speedText = Text(debug, "speedText", -150f, 360f);
+		debug.realSpeedText = Text(debug, "realSpeedText", -150f, 345f);
+		debug.timeScaleText = Text(debug, "timeScaleText", -150f, 330f);
+		debug.distanceText = Text(debug, "distanceText", -150f, 315f);
+		debug.powerupText = Text(debug, "powerupText", -150f, 300f);
+		Screens(debug);
 	}
 
 	// A stat of a run: its heading and its value.
