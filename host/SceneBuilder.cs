@@ -31,7 +31,7 @@ public static partial class SceneBuilder
 	{
 		Obj("MUISystem", null, typeof(MUISystem), typeof(AudioSource), typeof(MUISounds), typeof(MUISystemOptions));
 		GameObject master = Obj("MasterObject", null, typeof(JsonManager), typeof(MasterObject), typeof(AnalyticsManager), typeof(SimpleInventoryManager),
-			typeof(EquipmentManager), typeof(ChallengeManager), typeof(ReviewManager), typeof(DayCounter));
+			typeof(EquipmentManager), typeof(ChallengeManager), typeof(ReviewManager));
 		Obj("SystemIdentifier", null, typeof(SystemIdentifier));
 		Obj("ProgressionSpawner", null, typeof(ProgressionSpawner));
 		Obj("SoundManager", null, typeof(AudioSource), typeof(SoundManager));
