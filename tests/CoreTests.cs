@@ -25,6 +25,7 @@ public class CoreTests
 	// on the master object, and the save read from the folder.
 	static GameObject Start(string folder, bool deleteExisting = false)
 	{
+		SceneBuilder.Prepare(folder);
 		AnalyticsSettingsData analytics = new AnalyticsSettingsData();
 		analytics.categoryBuckets = new CategoryBucketData[0];
 		analytics.buckets = new BucketData[0];
@@ -45,7 +46,6 @@ public class CoreTests
 		JsonManager.JsonData[JsonAssetDictionary.CHALLENGE_LIST] = list;
 
 		Runtime.BeginScene();
-		Runtime.persistentDataPath = folder;
 		GameObject master = new GameObject("MasterObject", typeof(AnalyticsManager), typeof(SimpleInventoryManager),
 			typeof(EquipmentManager), typeof(ChallengeManager));
 		Runtime.EndScene();

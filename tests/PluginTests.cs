@@ -29,7 +29,7 @@ public class PluginTests
 	[Fact]
 	public void RealMoneyPurchaseEndsUnpaidWithTheFailureDialog()
 	{
-		SceneBuilder.Build(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+		SceneBuilder.Prepare(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
 		MasterObject._build = new BuildSetting();
 		MasterObject.initialized = true;
 		Analytics.StartGoogleSession("id", "domain");

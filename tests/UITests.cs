@@ -26,7 +26,7 @@ public class UITests
 
 	static void BeginScene()
 	{
-		SceneBuilder.Build(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+		SceneBuilder.Prepare(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
 		Runtime.BeginScene();
 		new GameObject("UI", typeof(MUISystem), typeof(MUISystemOptions), typeof(MUISounds), typeof(AudioSource));
 	}
