@@ -6,7 +6,8 @@ using Object = UnityEngine.Object;
 
 public class StartupTests
 {
-	// A start of the host's scene in that save folder, run until the main menu shows; what it printed goes to log.
+	// A start of the host's scene in that save folder, as a guest (Guest in the login dialog, then cancel in the guest
+	// dialog), run until the main menu shows; what it printed goes to log.
 	static Host Start(string folder, StringWriter log)
 	{
 		TextWriter console = Console.Out;
@@ -14,6 +15,9 @@ public class StartupTests
 		try
 		{
 			Host host = new Host(folder);
+			host.Wait(3f);
+			host.Tap("cancel_button");
+			host.Tap("cancel_button");
 			host.Wait(10f);
 			return host;
 		}
