@@ -537,7 +537,9 @@ public class GameManager : MonoBehaviour
 		
 		for(int i = 0; i < powerupLevels.Length; i++)
 		{
-			if(i == (int) PowerupTypes.DestroyObstacle ||
+			if(i == (int) PowerupTypes.None ||
+			   i == (int) PowerupTypes.DestroyObstacle ||
+			   i == (int) PowerupTypes.NUM_SPAWNABLE_POWERUPS ||
 			   i == (int) PowerupTypes.CoinValues ||
 			   i == (int) PowerupTypes.WeaponsSystem)
 			{
