@@ -94,9 +94,16 @@ public class Host
 						yield return c;
 	}
 
-	// A touch at the centre of the named, enabled element's screen bounds, pressed for a frame and lifted.
+	// A touch at the centre of the named, enabled element's screen bounds (of the screen without a name), pressed for a
+	// frame and lifted.
 	public bool Tap(string name)
 	{
+		if (name == "")
+		{
+			Vector2 centre = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+			Touch(centre, centre);
+			return true;
+		}
 		MUIElement element = Live<MUIElement>().FirstOrDefault(e => e.name == name && e.acceptsInput);
 		if (element == null)
 		{

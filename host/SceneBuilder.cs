@@ -13,6 +13,7 @@ public static partial class SceneBuilder
 		Prepare(saveFolder);
 		Runtime.BeginScene();
 		BuildCore();
+		BuildLevel();
 		BuildUI();
 		Runtime.EndScene();
 	}
