@@ -11,11 +11,14 @@ public class RunTests
 
 	static PlayerController Player { get { return GameManager.playerController; } }
 
-	// A first start run to the menu, the intro skipped; the tutorial stays as the first start has it.
+	// A first start run to the menu as a guest, the intro skipped; the tutorial stays as the first start has it.
 	static Host Menu()
 	{
 		Host host = new Host(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
 		GameManager.instance.skipIntroCutscene = true;
+		host.Wait(1f);
+		host.Tap("cancel_button");
+		host.Tap("cancel_button");
 		Until(host, () => GameManager.state == GameState.Menu, 5f);
 		return host;
 	}
