@@ -40,7 +40,7 @@ public class Host
 		Runtime.quitRequested = true;
 	}
 
-	// One command a line: wait SECONDS, tap NAME, swipe left|right|up|down, tilt DEGREES, key NAME, background,
+	// One command a line: wait SECONDS, tap NAME, swipe left|right|up|down [NAME], tilt DEGREES, key NAME, background,
 	// foreground, show, quit.
 	public void Do(string line)
 	{
@@ -94,28 +94,41 @@ public class Host
 						yield return c;
 	}
 
-	// A touch at the centre of the named, enabled element's screen bounds, pressed for a frame and lifted.
+	// A touch at the centre of the named, enabled element's screen bounds, pressed for a frame and lifted. ROW/NAME names
+	// the element beside a text showing ROW (a list row's button).
 	public bool Tap(string name)
 	{
-		MUIElement element = Live<MUIElement>().FirstOrDefault(e => e.name == name && e.acceptsInput);
-		if (element == null)
-		{
-			Console.WriteLine("tap: no enabled element named " + name);
-			return false;
-		}
-		Rect bounds = element.GetScreenBounds();
-		Vector2 at = new Vector2(element.transform.position.x + bounds.center.x + Screen.width * 0.5f, element.transform.position.y + bounds.center.y + Screen.height * 0.5f);
-		Touch(at, at);
-		return true;
+		Vector2? at = Centre(name);
+		if (at != null)
+			Touch(at.Value, at.Value);
+		return at != null;
 	}
 
-	// A drag of a third of the screen's height from its centre.
-	public void Swipe(string direction)
+	Vector2? Centre(string name)
 	{
-		Vector2 from = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+		string[] path = name.Split('/');
+		MUIElement element = Live<MUIElement>().FirstOrDefault(e => e.name == path[path.Length - 1] && e.acceptsInput
+			&& (path.Length == 1 || e.transform.parent.GetComponentsInChildren<BitmapTextRenderer>().Any(t => t.text == path[0])));
+		if (element == null)
+		{
+			Console.WriteLine("no enabled element named " + name);
+			return null;
+		}
+		Rect bounds = element.GetScreenBounds();
+		return new Vector2(element.transform.position.x + bounds.center.x + Screen.width * 0.5f, element.transform.position.y + bounds.center.y + Screen.height * 0.5f);
+	}
+
+	// A drag of a third of the screen's height from its centre, or from the named element's (a slider's handle).
+	public void Swipe(string args)
+	{
+		string[] words = args.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+		string direction = words[0];
+		Vector2? from = words.Length > 1 ? Centre(words[1]) : new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+		if (from == null)
+			return;
 		float d = Screen.height / 3f;
 		Vector2 delta = direction == "left" ? new Vector2(-d, 0f) : direction == "right" ? new Vector2(d, 0f) : direction == "up" ? new Vector2(0f, d) : new Vector2(0f, -d);
-		Touch(from, from + delta);
+		Touch(from.Value, from.Value + delta);
 	}
 
 	void Touch(Vector2 from, Vector2 to)
@@ -130,7 +143,7 @@ public class Host
 		Frames(1);
 	}
 
-	// The text of the enabled text elements of the enabled screens.
+	// The text of the enabled text elements of the enabled screens, and the looping sounds that play (the music).
 	public void Show()
 	{
 		foreach (MUIScreen screen in Live<MUIScreen>())
@@ -138,5 +151,8 @@ public class Host
 				foreach (BitmapTextRenderer text in screen.GetComponentsInChildren<BitmapTextRenderer>())
 					if (text.enabled && text.text != "")
 						Console.WriteLine(screen.name + "/" + text.name + ": " + text.text.Replace("\n", " "));
+		foreach (AudioSource source in Live<AudioSource>())
+			if (source.isPlaying && source.loop)
+				Console.WriteLine(source.name + "/audio: " + source.clip.name + ", volume " + source.volume.ToString("0.00", CultureInfo.InvariantCulture));
 	}
 }

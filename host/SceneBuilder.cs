@@ -14,6 +14,7 @@ public static partial class SceneBuilder
 		Runtime.BeginScene();
 		BuildCore();
 		BuildUI();
+		BuildJobs();
 		Runtime.EndScene();
 	}
 

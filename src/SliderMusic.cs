@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The music volume, 0 to 1, kept as "Music Volume"; unset it is the music player's default 0.75.
+/// The music volume, 0 to 1, kept as "Music Volume"; unset it is the music player's default 0.75. The music playing
+/// follows it.
 /// </summary>
 public class SliderMusic : SliderBase
 {
@@ -13,5 +14,10 @@ public class SliderMusic : SliderBase
 	public override void OnSliderUpdated(float val)
 	{
 		PlayerPrefs.SetFloat("Music Volume", val);
+		if (iOSMusicManager.instance != null)
+		{
+			iOSMusicManager.instance.initialVolume = val;
+			iOSMusicManager.instance.audio.volume = val;
+		}
 	}
 }

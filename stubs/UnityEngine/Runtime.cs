@@ -192,6 +192,9 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] touches)
 		{
 			Input.touchList = touches;
+			// As on a phone, the mouse position follows the first touch.
+			if (touches.Length > 0)
+				Input.mousePosition = touches[0].position;
 		}
 
 		public static void SetMouse(Vector3 position, bool held)
