@@ -94,8 +94,8 @@ public class Host
 						yield return c;
 	}
 
-	// A touch at the centre of the named, enabled element's screen bounds, pressed for a frame and lifted. ROW/NAME names
-	// the element beside a text showing ROW (a list row's button).
+	// A touch at the centre of the named, enabled element's screen bounds (of the screen without a name), pressed for a
+	// frame and lifted. ROW/NAME names the element beside a text showing ROW (a list row's button).
 	public bool Tap(string name)
 	{
 		Vector2? at = Centre(name);
@@ -106,6 +106,8 @@ public class Host
 
 	Vector2? Centre(string name)
 	{
+		if (name == "")
+			return new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
 		string[] path = name.Split('/');
 		MUIElement element = Live<MUIElement>().FirstOrDefault(e => e.name == path[path.Length - 1] && e.acceptsInput
 			&& (path.Length == 1 || e.transform.parent.GetComponentsInChildren<BitmapTextRenderer>().Any(t => t.text == path[0])));
@@ -123,7 +125,7 @@ public class Host
 	{
 		string[] words = args.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
 		string direction = words[0];
-		Vector2? from = words.Length > 1 ? Centre(words[1]) : new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+		Vector2? from = Centre(words.Length > 1 ? words[1] : "");
 		if (from == null)
 			return;
 		float d = Screen.height / 3f;

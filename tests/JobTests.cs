@@ -129,11 +129,35 @@ public class JobTests : IDisposable
 		Assert.True(Row<MUIImage>("0022_50coins", "Complete").enabled);
 		Assert.False(Row<MUIImage>("0023_100coins", "Complete").enabled);
 		host.Do("tap BtnBack");
-		SaveDataInterface.Set("TotalGames", 2);
-		SaveDataInterface.Set("TotalScore", 300);
 		host.Do("tap BtnStats");
 		Assert.Equal("Multiplier: 1.5x", GUIStatsScreen.instance.multiplierText.text);
-		Assert.Equal("150", Row<BitmapTextRenderer>("Average_Score", "details").text);
+	}
+
+	// A run that ends at that distance and score, as the ship's death ends it.
+	static void Run(Host host, float distance, float score)
+	{
+		host.Do("tap BtnPlay");
+		host.Do("wait 3");
+		GameManager.instance.distance = distance;
+		GameManager.instance.score = score;
+		GameManager.instance.Dead();
+		host.Do("wait 3");
+		host.Do("tap BtnExit");
+	}
+
+	[Fact]
+	public void RunsFillTheStatsAndANewHighScorePastTheReviewDistanceAsksForAReview()
+	{
+		Host host = Start();
+		SaveDataInterface.Set("IsTutorialActive", false);
+		Run(host, 4000f, 100f);
+		Assert.DoesNotContain("askForReview", log.ToString());
+		Run(host, 6000f, 300f);
+		Assert.Contains("EtceteraAndroid.askForReview: title", log.ToString());
+		host.Do("tap BtnStats");
+		Assert.Equal("300", Row<BitmapTextRenderer>("BestRun_Score", "details").text);
+		Assert.Equal("2", Row<BitmapTextRenderer>("Total_Games", "details").text);
+		Assert.Equal("200", Row<BitmapTextRenderer>("Average_Score", "details").text);
 	}
 
 	[Fact]
@@ -227,5 +251,24 @@ public class JobTests : IDisposable
 		host.Do("tap cancel_button");
 		host.Do("tap Disable Debug Menu/button");
 		Assert.Null(GameObject.Find("BtnDebugMenu"));
+	}
+
+	[Fact]
+	public void ThePlusKeyAdvancesARunToTheNextTuningLevel()
+	{
+		Host host = new Host(folder);
+		while (!JsonManager.doneLoading)
+			host.Frames(1);
+		// The data holds one level; a second one, far from the first's distance threshold, for the key to reach.
+		TuningData tuning = (TuningData)JsonManager.JsonData[JsonAssetDictionary.TUNING_DATA];
+		tuning.tuningData[0].distanceThreshold = 100000f;
+		tuning.tuningData = new[] { tuning.tuningData[0], new TuningDataEntry { name = "faster", timeScale = 1.5f } };
+		host.Wait(10f);
+		SaveDataInterface.Set("IsTutorialActive", false);
+		host.Do("tap BtnPlay");
+		host.Do("wait 3");
+		host.Do("key Plus");
+		Assert.Equal("faster", GameManager.curTuningData.name);
+		Assert.Equal(1.5f, GameManager.timeScale);
 	}
 }
