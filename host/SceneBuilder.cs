@@ -15,6 +15,7 @@ public static partial class SceneBuilder
 		BuildCore();
 		BuildLevel();
 		BuildUI();
+		BuildJobs();
 		BuildLogins();
 		Runtime.EndScene();
 	}
