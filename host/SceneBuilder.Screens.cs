@@ -94,6 +94,8 @@ public static partial class SceneBuilder
 		Text(hud.powerupMeter, "heading", 0f, 0f, "", "heading");
 		hud.angleFlavor = Element<MUIObject>(hud, "angleFlavor", -200f, 0f);
 		hud.distanceFlavor = Element<MUIObject>(hud, "distanceFlavor", 200f, 0f);
+		Text(hud.angleFlavor, "angle", 0f, 0f, "", "angle");
+		Text(hud.distanceFlavor, "distance", 0f, 0f, "", "distance");
 		Func<string, string, MUIScreen> notice = (name, key) =>
 		{
 			MUIScreen screen = Element<MUIScreen>(hud, name, 0f, 50f);
