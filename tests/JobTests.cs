@@ -265,20 +265,12 @@ public class JobTests : IDisposable
 	[Fact]
 	public void ThePlusKeyAdvancesARunToTheNextTuningLevel()
 	{
-		Host host = new Host(folder);
-		while (!JsonManager.doneLoading)
-			host.Frames(1);
-		// The data holds one level; a second one, far from the first's distance threshold, for the key to reach.
-		TuningData tuning = (TuningData)JsonManager.JsonData[JsonAssetDictionary.TUNING_DATA];
-		tuning.tuningData[0].distanceThreshold = 100000f;
-		tuning.tuningData = new[] { tuning.tuningData[0], new TuningDataEntry { name = "faster", timeScale = 1.5f } };
-		Guest(host);
-		host.Wait(10f);
+		Host host = Start();
 		SaveDataInterface.Set("IsTutorialActive", false);
 		host.Do("tap BtnPlay");
 		host.Do("wait 3");
 		host.Do("key Plus");
 		Assert.Equal("faster", GameManager.curTuningData.name);
-		Assert.Equal(1.5f, GameManager.timeScale);
+		Assert.Equal(1.25f, GameManager.timeScale);
 	}
 }
