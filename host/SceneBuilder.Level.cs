@@ -114,7 +114,8 @@ public static partial class SceneBuilder
 		return block;
 	}
 
-	// A wall across the whole tube that only a missile on its target, off the ship's line, takes down.
+	// A wall across the whole tube that only a missile on its target, off the ship's line, takes down; the target is
+	// spawned with the door, so the pool gives each door a target of its own.
 	static Transform Door()
 	{
 		Transform door = Obstacle("Door", ObstacleCategory.Obstacles, ObstacleType.Destructable, ObstacleDifficulty.Easy, 4f, 0f);
@@ -123,9 +124,8 @@ public static partial class SceneBuilder
 		obstacle.numberOfHits = 1;
 		obstacle.defaultState = Block(door, 0f, 0f, 2.5f, 12f, 12f, 1f);
 		obstacle.destroyedState = Obj("destroyed", door);
-		Transform target = Pickup("target", PowerupTypes.DestroyObstacle, 1f);
-		target.parent = door;
-		target.localPosition = new Vector3(0f, 4.5f, 1f);
+		Point("TargetSpawner", door, 0f, 4.5f, 1f, Quaternion.identity).gameObject.AddComponent<ObjectSpawner>().prefabToSpawn =
+			Prefab(Pickup("target", PowerupTypes.DestroyObstacle, 1f).gameObject);
 		return Prefab(door.gameObject);
 	}
 
