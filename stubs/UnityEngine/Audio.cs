@@ -7,7 +7,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool playOnAwake = true;
 		public bool ignoreListenerVolume;
 		public float minDistance = 1f;
 		public float maxDistance = 500f;

@@ -3,10 +3,6 @@ namespace UnityEngine
 {
 	public sealed class Camera : Behaviour
 	{
-		public float orthographicSize = 5f;
-		public bool orthographic;
-		public float fieldOfView = 60f;
-
 		public static Camera main
 		{
 			get

@@ -130,15 +130,5 @@ namespace UnityEngine
 		{
 			Runtime.StopCoroutines(this, methodName);
 		}
-
-		public void StopAllCoroutines()
-		{
-			Runtime.StopCoroutines(this, null);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 }

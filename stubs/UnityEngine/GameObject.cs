@@ -221,15 +221,6 @@ namespace UnityEngine
 					return go;
 			return null;
 		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in Runtime.Scene())
-				if (go.activeSelf && go.tag == tag)
-					found.Add(go);
-			return found.ToArray();
-		}
 	}
 
 	public enum SendMessageOptions

@@ -35,11 +35,6 @@ namespace UnityEngine
 			return keysDown.Contains(key);
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return keysDown.Contains(key);
-		}
-
 		public static Touch GetTouch(int index)
 		{
 			return touchList[index];
@@ -67,7 +62,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 

@@ -62,22 +62,11 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Set(Prefs.floats, key, value); }
 		public static void SetString(string key, string value) { Set(Prefs.strings, key, value); }
 
-		public static bool HasKey(string key)
-		{
-			return Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key) || Prefs.strings.ContainsKey(key);
-		}
-
 		public static void DeleteKey(string key)
 		{
 			Prefs.ints.Remove(key);
 			Prefs.floats.Remove(key);
 			Prefs.strings.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			store = new Store();
-			Save();
 		}
 	}
 }

@@ -65,12 +65,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
@@ -87,16 +81,6 @@ namespace UnityEngine
 		{
 			Vector3 s = lossyScale, local = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(Divide(local.x, s.x), Divide(local.y, s.y), Divide(local.z, s.z));
-		}
-
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 d)
-		{
-			return Quaternion.Inverse(rotation) * d;
 		}
 
 		public Transform GetChild(int index)
@@ -131,14 +115,6 @@ namespace UnityEngine
 					return null;
 			}
 			return cur;
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform cur = this; cur != null; cur = cur.parentTransform)
-				if (cur == other)
-					return true;
-			return false;
 		}
 
 		public IEnumerator GetEnumerator()
