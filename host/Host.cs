@@ -145,11 +145,12 @@ public class Host
 		Frames(1);
 	}
 
-	// The text of the enabled text elements of the enabled screens, and the looping sounds that play (the music).
+	// The text of the enabled text elements of the enabled screens (none while the UI's camera is off), and the looping
+	// sounds that play (the music).
 	public void Show()
 	{
 		foreach (MUIScreen screen in Live<MUIScreen>())
-			if (screen.GetScreenParent() == screen)
+			if (MUISystem.instance.camera.enabled && screen.GetScreenParent() == screen)
 				foreach (BitmapTextRenderer text in screen.GetComponentsInChildren<BitmapTextRenderer>())
 					if (text.enabled && text.text != "")
 						Console.WriteLine(screen.name + "/" + text.name + ": " + text.text.Replace("\n", " "));

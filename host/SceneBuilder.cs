@@ -29,10 +29,11 @@ public static partial class SceneBuilder
 		Runtime.dataPath = FindAssets();
 	}
 
-	// The managers, in the order their updates run; MUISystem is built first (BuildUI adds the screens).
+	// The managers, in the order their updates run; MUISystem, with the camera that draws the UI, is built first (BuildUI
+	// adds the screens).
 	static void BuildCore()
 	{
-		Obj("MUISystem", null, typeof(MUISystem), typeof(AudioSource), typeof(MUISounds), typeof(MUISystemOptions));
+		Obj("MUISystem", null, typeof(MUISystem), typeof(Camera), typeof(AudioSource), typeof(MUISounds), typeof(MUISystemOptions));
 		GameObject master = Obj("MasterObject", null, typeof(JsonManager), typeof(MasterObject), typeof(AnalyticsManager), typeof(SimpleInventoryManager),
 			typeof(EquipmentManager), typeof(ChallengeManager), typeof(ReviewManager));
 		Obj("SystemIdentifier", null, typeof(SystemIdentifier));

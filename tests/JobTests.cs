@@ -241,7 +241,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void TheDebugMenuOfADevBuildAddsCoinsTogglesTheMenuDeletesTheSaveAndRunsTheTests()
+	public void TheDebugMenuOfADevBuildAddsCoinsTogglesTheMenuDeletesTheSaveRunsTheTestsAndTurnsTheUIOff()
 	{
 		Host host = Start(BuildType.Dev);
 		host.Do("tap BtnDebugMenu");
@@ -258,6 +258,8 @@ public class JobTests : IDisposable
 		Assert.Contains("IABAndroid.purchaseProduct: coins", log.ToString());
 		Assert.Equal(PurchaseState.Failure, PurchaseManager.instance.state);
 		host.Do("tap cancel_button");
+		host.Do("tap Disable HUD/button");
+		Assert.False(MUISystem.instance.camera.enabled);
 		host.Do("tap Disable Debug Menu/button");
 		Assert.Null(GameObject.Find("BtnDebugMenu"));
 	}
