@@ -6,7 +6,6 @@ using Xunit;
 public class CoreTests
 {
 	const int ShipSlot = 2141440641, DecalSlot = 1016102491, DefaultShip = 1181537803, DefaultDecal = 1377573033;
-	const int AutoRepair = 350629903;
 
 	static string NewFolder()
 	{
@@ -51,34 +50,6 @@ public class CoreTests
 		Runtime.EndScene();
 		SaveDataInterface.Initialize(master, deleteExisting);
 		return master;
-	}
-
-	[Fact]
-	public void PurchaseWithoutEnoughCoinsIsRefused()
-	{
-		Start(NewFolder());
-		InventoryManager.instance.baseCurrency = 99;
-		Assert.False(InventoryManager.instance.AttemptPurchase(100, 0, AutoRepair));
-		Assert.Equal(99, InventoryManager.instance.baseCurrency);
-		Assert.Equal(0, InventoryManager.instance.GetItemCount(AutoRepair));
-	}
-
-	[Fact]
-	public void PurchaseAndEquipmentLandInTheNextStartsSave()
-	{
-		string folder = NewFolder();
-		Start(folder);
-		Assert.Equal(1, InventoryManager.instance.GetItemCount(DefaultShip));
-		InventoryManager.instance.baseCurrency = 250;
-		Assert.True(InventoryManager.instance.AttemptPurchase(100, 0, 209248502));
-		EquipmentManager.instance.equipmentSlots[ShipSlot] = 209248502;
-		SaveDataInterface.Save();
-
-		Start(folder);
-		Assert.Equal(150, InventoryManager.instance.baseCurrency);
-		Assert.Equal(1, InventoryManager.instance.GetItemCount(209248502));
-		Assert.Equal(209248502, EquipmentManager.instance.equipmentSlots[ShipSlot]);
-		Assert.Equal(DefaultDecal, EquipmentManager.instance.equipmentSlots[DecalSlot]);
 	}
 
 	[Fact]

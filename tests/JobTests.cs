@@ -114,6 +114,7 @@ public class JobTests : IDisposable
 		host.Do("tap coins/button");
 		Assert.Equal(PurchaseState.Failure, PurchaseManager.instance.state);
 		Assert.Equal(0, Coins);
+		Assert.True(DialogManager.instance.DialogActive());
 		host.Do("tap cancel_button");
 		IABAndroidManager.PayNextPurchase();
 		host.Do("tap coins/button");
