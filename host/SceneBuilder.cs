@@ -64,7 +64,6 @@ public static partial class SceneBuilder
 	static Transform PlayerPrefab()
 	{
 		GameObject player = Obj("Player", null, typeof(Rigidbody), typeof(BoxCollider), typeof(PlayerController));
-		player.GetComponent<Rigidbody>().isKinematic = true;
 		player.AddComponent<TagComponent>().type = TagComponent.Tag.Player;
 		Anim(player, Clip("PlayerIntroCutscene", 3f, WrapMode.ClampForever), Clip("PlayerMenuLoop", 4f, WrapMode.Loop),
 			Clip("PlayerMenuToGameplayCutscene", 1f, WrapMode.Once));
@@ -98,7 +97,7 @@ public static partial class SceneBuilder
 		return go;
 	}
 
-	static GameObject Obj(string name, Transform parent, params Type[] components)
+	public static GameObject Obj(string name, Transform parent, params Type[] components)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
@@ -157,12 +156,13 @@ public static partial class SceneBuilder
 		return Path.Combine(Directory.GetCurrentDirectory(), "Assets");
 	}
 
-	// A start in the same process (the tests) begins with the game's static fields as a new process has them.
+	// A start in the same process (the tests) begins with the game's static fields as a new process has them; the
+	// build's own settings (GeneratedBuild) stay as the build has them.
 	static void ResetStatics(Assembly game)
 	{
 		foreach (Type type in game.GetTypes())
 		{
-			if (type.ContainsGenericParameters)
+			if (type.ContainsGenericParameters || type == typeof(GeneratedBuild))
 				continue;
 			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if (!f.IsLiteral && !f.IsInitOnly)

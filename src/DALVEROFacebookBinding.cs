@@ -1,6 +1,7 @@
 /// <summary>
-/// init and login return without effect, isSessionValid always returns false, and a graph request
-/// answers at once that there is no session.
+/// Sign-in stand-in: init returns without effect, isSessionValid always returns false, login is refused on a later
+/// frame (the failure goes to the LoginFacebook object's LoginFailed, as the plugin's message would), and a graph
+/// request answers at once that there is no session.
 /// </summary>
 public class DALVEROFacebookBinding
 {
@@ -18,7 +19,10 @@ public class DALVEROFacebookBinding
 	
 	public static void login()
 	{
-		
+		PluginCallbacks.Later(delegate
+		{
+			LoginFacebook.instance.gameObject.SendMessage("LoginFailed", "login refused: no account signs in here");
+		});
 	}
 	
 	

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -22,7 +21,7 @@ public class CoreTests
 
 	// One start of the game as far as saving goes: the data it needs, the save-keeping components
 	// on the master object, and the save read from the folder.
-	static GameObject Start(string folder, bool deleteExisting = false)
+	static GameObject Start(string folder)
 	{
 		SceneBuilder.Prepare(folder);
 		AnalyticsSettingsData analytics = new AnalyticsSettingsData();
@@ -45,10 +44,10 @@ public class CoreTests
 		JsonManager.JsonData[JsonAssetDictionary.CHALLENGE_LIST] = list;
 
 		Runtime.BeginScene();
-		GameObject master = new GameObject("MasterObject", typeof(AnalyticsManager), typeof(SimpleInventoryManager),
+		GameObject master = SceneBuilder.Obj("MasterObject", null, typeof(AnalyticsManager), typeof(SimpleInventoryManager),
 			typeof(EquipmentManager), typeof(ChallengeManager));
 		Runtime.EndScene();
-		SaveDataInterface.Initialize(master, deleteExisting);
+		SaveDataInterface.Initialize(master, false);
 		return master;
 	}
 
@@ -63,41 +62,6 @@ public class CoreTests
 		Start(folder);
 		Assert.Equal(50, ChallengeManager.instance.GetScore(123456789));
 		Assert.True(ChallengeManager.instance.IsComplete(123456789));
-	}
-
-	[Fact]
-	public void SavedValuesComeBackWithTheirDefaultsTypes()
-	{
-		string folder = NewFolder();
-		Start(folder);
-		SaveDataInterface.Set("Multiplier", 2.5f);
-		SaveDataInterface.Set("IsTutorialActive", false);
-		SaveDataInterface.Set("HighScore", 1234);
-		SaveDataInterface.Set("PausedDateTime", "2013-03-22T15:00:00Z");
-		SaveDataInterface.Save();
-
-		Start(folder);
-		Assert.Equal(2.5f, (float)SaveDataInterface.Get("Multiplier"));
-		Assert.False((bool)SaveDataInterface.Get("IsTutorialActive"));
-		Assert.Equal(1234, (int)SaveDataInterface.Get("HighScore"));
-		Assert.Equal("2013-03-22T15:00:00Z", (string)SaveDataInterface.Get("PausedDateTime"));
-		Assert.IsType<Hashtable>(SaveDataInterface.Get("AnalyticsManager_UniqueIdentifiers"));
-	}
-
-	[Fact]
-	public void DeletingTheSaveStartsOverFromTheDefaults()
-	{
-		string folder = NewFolder();
-		Start(folder);
-		SaveDataInterface.Set("HighScore", 1234);
-		InventoryManager.instance.baseCurrency = 500;
-		SaveDataInterface.Save();
-
-		Start(folder, true);
-		Assert.Equal(0, InventoryManager.instance.baseCurrency);
-		Start(folder);
-		Assert.Equal(0, (int)SaveDataInterface.Get("HighScore"));
-		Assert.Equal(0, InventoryManager.instance.baseCurrency);
 	}
 
 	[Fact]

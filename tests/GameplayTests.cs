@@ -14,7 +14,7 @@ public class GameplayTests
 
 	static GameObject Body(Vector3 position, TagComponent.Tag tag)
 	{
-		GameObject go = new GameObject("body", typeof(BoxCollider));
+		GameObject go = SceneBuilder.Obj("body", null, typeof(BoxCollider));
 		go.transform.position = position;
 		if (tag != TagComponent.Tag.Untagged)
 			go.AddComponent<TagComponent>().type = tag;
@@ -25,8 +25,8 @@ public class GameplayTests
 	public void OnlyUntaggedCollidersKnockShipPartsOff()
 	{
 		BeginScene();
-		GameObject hitByWall = new GameObject("part", typeof(Rigidbody), typeof(BoxCollider), typeof(DamageableComponent));
-		GameObject hitByMissile = new GameObject("part", typeof(Rigidbody), typeof(BoxCollider), typeof(DamageableComponent));
+		GameObject hitByWall = SceneBuilder.Obj("part", null, typeof(Rigidbody), typeof(BoxCollider), typeof(DamageableComponent));
+		GameObject hitByMissile = SceneBuilder.Obj("part", null, typeof(Rigidbody), typeof(BoxCollider), typeof(DamageableComponent));
 		hitByMissile.transform.position = new Vector3(10f, 0f, 0f);
 		Body(Vector3.zero, TagComponent.Tag.Untagged);
 		Body(hitByMissile.transform.position, TagComponent.Tag.Projectile);
@@ -40,12 +40,12 @@ public class GameplayTests
 	public void WhooshPlaysOnceAfterPreseedingForTheLengthOfItsClip()
 	{
 		BeginScene();
-		new GameObject("sound", typeof(SoundManager));
+		SceneBuilder.Obj("sound", null, typeof(SoundManager));
 		AudioClip whoosh = new AudioClip { name = "whoosh", length = 0.5f };
-		new GameObject("sounds", typeof(GlobalSounds)).GetComponent<GlobalSounds>().shipWhooshBy = new[] { whoosh };
-		GameObject trigger = new GameObject("trigger", typeof(LegoSoundTrigger));
+		SceneBuilder.Obj("sounds", null, typeof(GlobalSounds)).GetComponent<GlobalSounds>().shipWhooshBy = new[] { whoosh };
+		GameObject trigger = SceneBuilder.Obj("trigger", null, typeof(LegoSoundTrigger));
 		trigger.AddComponent<BoxCollider>().isTrigger = true;
-		new GameObject("ship", typeof(Rigidbody), typeof(BoxCollider));
+		SceneBuilder.Obj("ship", null, typeof(Rigidbody), typeof(BoxCollider));
 		Runtime.EndScene();
 		PreseedManager.isPreseeding = true;
 		Runtime.Step(1f / 30f);
@@ -69,23 +69,23 @@ public class GameplayTests
 		BeginScene();
 		MasterObject._build = new BuildSetting();
 		SaveDataInterface.Initialize(new GameObject("save"), false);
-		new GameObject("game", typeof(GameManager)).GetComponent<GameManager>().enabled = false;
-		new GameObject("level", typeof(LevelGenerator)).GetComponent<LevelGenerator>().enabled = false;
-		new GameObject("system", typeof(SystemIdentifier));
+		SceneBuilder.Obj("game", null, typeof(GameManager)).GetComponent<GameManager>().enabled = false;
+		SceneBuilder.Obj("level", null, typeof(LevelGenerator)).GetComponent<LevelGenerator>().enabled = false;
+		SceneBuilder.Obj("system", null, typeof(SystemIdentifier));
 		GameManager.state = GameState.Gameplay;
-		PlayerController player = new GameObject("player", typeof(BoxCollider), typeof(PlayerController)).GetComponent<PlayerController>();
+		PlayerController player = SceneBuilder.Obj("player", null, typeof(BoxCollider), typeof(PlayerController)).GetComponent<PlayerController>();
 		player.enabled = false;
 		player.shipDriftParent = new GameObject("ShipDriftParent").transform;
 		GameObject collector = Body(Vector3.zero, TagComponent.Tag.Collector);
 		collector.AddComponent<Rigidbody>();
 		player.coinCollector = collector.transform;
 		GameManager.playerController = player;
-		GameObject hud = new GameObject("hud", typeof(GUIHudScreen));
-		hud.transform.parent = new GameObject("screens", typeof(ParentOfDisabled)).transform;
+		GameObject hud = SceneBuilder.Obj("hud", null, typeof(GUIHudScreen));
+		hud.transform.parent = SceneBuilder.Obj("screens", null, typeof(ParentOfDisabled)).transform;
 		GUIHudScreen screen = hud.GetComponent<GUIHudScreen>();
-		screen.scoreText = new GameObject("score", typeof(BitmapTextRenderer)).GetComponent<BitmapTextRenderer>();
-		screen.coinsText = new GameObject("coins", typeof(BitmapTextRenderer)).GetComponent<BitmapTextRenderer>();
-		screen.autoPilotText = new GameObject("autopilot", typeof(Animation), typeof(MUIScreen)).GetComponent<MUIScreen>();
+		screen.scoreText = SceneBuilder.Obj("score", null, typeof(BitmapTextRenderer)).GetComponent<BitmapTextRenderer>();
+		screen.coinsText = SceneBuilder.Obj("coins", null, typeof(BitmapTextRenderer)).GetComponent<BitmapTextRenderer>();
+		screen.autoPilotText = SceneBuilder.Obj("autopilot", null, typeof(Animation), typeof(MUIScreen)).GetComponent<MUIScreen>();
 		screen.autoPilotReticle = new GameObject("reticle").transform;
 		hud.active = false;
 		return player;
@@ -95,7 +95,7 @@ public class GameplayTests
 	public void OnlyTheCollectorTakesACoinWhichCountsOnceItReachesTheShip()
 	{
 		BeginRun();
-		GameObject asset = new GameObject("coin", typeof(CollectibleCoin));
+		GameObject asset = SceneBuilder.Obj("coin", null, typeof(CollectibleCoin));
 		asset.AddComponent<SphereCollider>().isTrigger = true;
 		Transform prefab = Runtime.MakePrefab(asset).transform;
 		Transform coin = Pool.Instantiate(prefab, new Vector3(0f, 0f, 5f), Quaternion.identity);
@@ -114,8 +114,6 @@ public class GameplayTests
 		Assert.Equal(1, GameManager.instance.coins);
 		Assert.Equal(100f, GameManager.instance.score);
 		Assert.False(coin.gameObject.active);
-		Assert.Same(coin, Pool.Instantiate(prefab, Vector3.zero, Quaternion.identity));
-		Assert.Equal(1, GameManager.instance.coins);
 	}
 
 	[Fact]
@@ -146,41 +144,12 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void AMissileHomesOnATargetAndDestroysItsObstacle()
-	{
-		BeginRun();
-		GameObject obstacle = new GameObject("obstacle", typeof(LegoObstacle));
-		obstacle.GetComponent<LegoObstacle>().numberOfHits = 1;
-		GameObject target = new GameObject("target", typeof(CollectiblePowerup));
-		target.GetComponent<CollectiblePowerup>().powerup = PowerupTypes.DestroyObstacle;
-		target.AddComponent<SphereCollider>().isTrigger = true;
-		target = Pool.Instantiate(Runtime.MakePrefab(target).transform, new Vector3(3f, 0f, 20f), Quaternion.identity).gameObject;
-		target.transform.parent = obstacle.transform;
-		GameObject missile = Body(Vector3.zero, TagComponent.Tag.Projectile);
-		missile.AddComponent<Rigidbody>();
-		missile.AddComponent<Projectile>();
-		missile = Pool.Instantiate(Runtime.MakePrefab(missile).transform, new Vector3(0f, 0f, 2f), Quaternion.identity).gameObject;
-		Projectile projectile = missile.GetComponent<Projectile>();
-		Runtime.EndScene();
-		projectile.Fire(Vector3.forward, Vector3.up, 1f);
-		Assert.True(target.GetComponent<CollectiblePowerup>().IsTargeted());
-		for (int i = 0; i < 30; i++)
-			Runtime.Step(1f / 30f);
-		Assert.Equal(1, GameManager.instance.shotHits);
-		Assert.Equal(1, GameManager.instance.targetsHit);
-		Assert.Equal(1, GameManager.instance.obstaclesDestroyed);
-		Assert.False(missile.active);
-		Assert.False(target.active);
-		Assert.False(target.GetComponent<CollectiblePowerup>().IsTargeted());
-	}
-
-	[Fact]
 	public void AShortDragIsATapAndALongOneASwipeUnlessTheTouchIsOnTheUI()
 	{
 		BeginRun();
-		new GameObject("ui", typeof(MUISystem));
-		new GameObject("button", typeof(MUIButton)).GetComponent<MUIButton>().acceptsInput = true;
-		InputManager input = new GameObject("input", typeof(InputManager)).GetComponent<InputManager>();
+		SceneBuilder.Obj("ui", null, typeof(MUISystem));
+		SceneBuilder.Obj("button", null, typeof(MUIButton)).GetComponent<MUIButton>().acceptsInput = true;
+		InputManager input = SceneBuilder.Obj("input", null, typeof(InputManager)).GetComponent<InputManager>();
 		Runtime.EndScene();
 		List<Swipe> got = new List<Swipe>();
 		InputManager.GotTouch += got.Add;

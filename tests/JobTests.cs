@@ -23,13 +23,15 @@ public class JobTests : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(console);
+		GeneratedBuild.type = BuildType.Store;
 	}
 
-	// A start of the host's scene in the test's save folder, as a guest, run until the main menu shows.
+	// A start of a build of that type with the host's scene in the test's save folder, as a guest, run until the main menu
+	// shows.
 	Host Start(BuildType type = BuildType.Store)
 	{
-		Host host = new Host(folder);
 		GeneratedBuild.type = type;
+		Host host = new Host(folder);
 		Guest(host);
 		host.Wait(10f);
 		return host;
@@ -191,10 +193,11 @@ public class JobTests : IDisposable
 		host.Do("tap BtnMoreGames");
 		Assert.Contains("content request 3 for phStoreEnter", log.ToString());
 		Assert.Contains("content request 4 for phStoreExit", log.ToString());
-		Assert.Contains("isViewReady: False", log.ToString());
+		Assert.Contains("logEvent: More Games Clicked", log.ToString());
+		Assert.DoesNotContain("showFeaturedGames", log.ToString());
 		host.Do("background");
-		Assert.Equal(1, PlayerPrefs.GetInt("Ads_StoreVisitCount"));
-		Assert.Equal(1, PlayerPrefs.GetInt("Ads_StartupCount"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Ads_StoreVisitCount", 0));
+		Assert.Equal(1, PlayerPrefs.GetInt("Ads_StartupCount", 0));
 		// The first resume after an ad request counts as the ad's own.
 		host.Do("foreground");
 		host.Do("background");
@@ -250,8 +253,11 @@ public class JobTests : IDisposable
 		Assert.Equal(1000, Coins);
 		host.Do("tap Toggle MainMenu/button");
 		Assert.False(GUIMainScreen.instance.enabled);
+		SaveDataInterface.Set("HighScore", 1234);
 		host.Do("tap Delete Save Data/button");
 		Assert.Equal(0, Coins);
+		Assert.Equal(0, (int)SaveDataInterface.Get("HighScore"));
+		Assert.Contains("\"SimpleInventoryManager_baseCurrency\":0", File.ReadAllText(Path.Combine(folder, "SaveData.json")));
 		host.Do("tap BtnDialogTest");
 		Assert.Equal("Title 2", Row<BitmapTextRenderer>("Message 2", "title").text);
 		host.Do("tap ok_button");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -10,22 +11,44 @@ public class LoginTests
 		return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 	}
 
-	// Start-up waits at the Facebook login dialog; its Guest button and the guest dialog's cancel end the login chain as a
-	// guest, the game reaches the main menu, and the save keeps the guest as its user name.
+	// Start-up waits at the Facebook login dialog. Its OK tries a Facebook login, which the sign-in stand-in refuses; after
+	// the third refusal the Network Error dialog offers Retry and Guest. Guest, then cancel in the guest dialog, end the
+	// login chain as a guest: the game reaches the main menu with its data loaded, and the save keeps the guest as its
+	// user name.
 	[Fact]
-	public void GuestChoiceEndsLoginChainAndGameReachesMenu()
+	public void ARefusedFacebookLoginEndsInTheNetworkErrorDialogWhoseGuestReachesTheMenu()
 	{
 		string folder = NewFolder();
-		Host host = new Host(folder);
-		host.Wait(3f);
-		Assert.False(MasterObject.initialized);
-		Assert.True(host.Tap("cancel_button"));
-		Assert.True(host.Tap("cancel_button"));
-		host.Wait(8f);
-		Assert.True(LoginMasterObject.instance.loginInitialized);
-		Assert.True(LoginMasterObject.instance.guest);
-		Assert.Equal(GameState.Menu, GameManager.state);
-		host.Quit();
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			Host host = new Host(folder);
+			host.Wait(3f);
+			Assert.False(MasterObject.initialized);
+			Assert.True(host.Tap("ok_button"));
+			host.Wait(1f);
+			host.Do("show");
+			Assert.Contains("/title: Network Error", log.ToString());
+			Assert.Equal(3, log.ToString().Split("Error: login refused").Length - 1);
+			Assert.True(host.Tap("cancel_button"));
+			Assert.True(host.Tap("cancel_button"));
+			host.Wait(8f);
+			Assert.True(LoginMasterObject.instance.loginInitialized);
+			Assert.True(LoginMasterObject.instance.guest);
+			Assert.Equal(GameState.Menu, GameManager.state);
+			Assert.True(GUIMainScreen.instance.enabled);
+			Assert.NotNull(MasterObject.synchedBuild);
+			host.Quit();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Contains("GameState: StartupDelay => IntroCutscene", log.ToString());
+		Assert.All(log.ToString().Split('\n').Where(line => line.StartsWith("Error:")), line => Assert.StartsWith("Error: login refused", line));
+		Assert.DoesNotContain("Exception:", log.ToString());
 		Assert.Equal("guest", (string)JObject.Parse(File.ReadAllText(Path.Combine(folder, "SaveData.json")))["username"]);
 	}
 

@@ -73,6 +73,9 @@ public class RunTests
 	public void FlyingOnPastTheJunctionIsDeathWhichBanksTheCoinsAndShowsTheResults()
 	{
 		Host host = Run(Menu());
+		StringWriter shown = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(shown);
 		Until(host, () => GameManager.state == GameState.Dead, 15f);
 		GameManager game = GameManager.instance;
 		Assert.InRange(game.coins, 1, 100);
@@ -81,11 +84,10 @@ public class RunTests
 		Assert.Equal(game.coins, InventoryManager.instance.baseCurrency);
 		Assert.Equal(game.coins, (int)SaveDataInterface.Get("TotalCoins"));
 		Until(host, () => GUIResultsScreen.instance.enabled, 3f);
-		StringWriter shown = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(shown);
 		host.Do("show");
 		Console.SetOut(console);
+		// The results report the run to analytics.
+		Assert.Contains("SGAgentAndroid.logEvent: Level:", shown.ToString());
 		Assert.Contains("details: " + game.coins + "\n", shown.ToString().Replace("\r", ""));
 		Assert.Contains("details: " + Mathf.RoundToInt(game.score).ToString("N0"), shown.ToString());
 		host.Do("tap BtnStore");
@@ -110,9 +112,12 @@ public class RunTests
 		LegoObstacle door = LevelGenerator.instance.GetObstacleAtIndex(0);
 		Until(host, () => Player.tubePosition.z > door.transform.position.z - 60f, 15f);
 		host.Do("tap");
+		CollectiblePowerup target = (CollectiblePowerup)door.GetComponentInChildren(typeof(CollectiblePowerup));
+		Assert.True(target.IsTargeted());
 		Until(host, () => Player.tubePosition.z > door.transform.position.z + 10f, 5f);
 		GameManager game = GameManager.instance;
 		Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { game.shotsFired, game.shotHits, game.targetsHit, game.obstaclesDestroyed });
+		Assert.False(target.gameObject.active);
 		Assert.Equal(PlayerState.Active, Player.state);
 	}
 
@@ -122,7 +127,7 @@ public class RunTests
 		Host host = Menu();
 		foreach (int tier in new[] { 11, 1277601020, 681547085, 1163594831, 1364104185 })
 			InventoryManager.instance.SetItemCount(tier, 1);
-		PowerupSpawner pod = LevelGenerator.instance.LegoStyles[0].obstaclePrefabs.Find(t => t.name == "PowerupPod").GetComponentInChildren<PowerupSpawner>();
+		PowerupSpawner pod = LevelGenerator.instance.LegoStyles[0].obstaclePrefabs.Find(t => t.name == "PowerupPod").GetComponentInChildren(typeof(PowerupSpawner)) as PowerupSpawner;
 		LevelGenerator.instance.LegoStyles[0].obstaclePrefabs.Clear();
 		Run(host);
 		foreach (Transform pickup in pod.prefabs)

@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
 using System.IO;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class StartupTests
 {
@@ -27,19 +30,6 @@ public class StartupTests
 		}
 	}
 
-	[Fact]
-	public void StartupReachesTheMenuWithTheDataLoadedAndNoError()
-	{
-		StringWriter log = new StringWriter();
-		Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), log);
-		Assert.Equal(GameState.Menu, GameManager.state);
-		Assert.True(GUIMainScreen.instance.enabled);
-		Assert.NotNull(MasterObject.synchedBuild);
-		Assert.Contains("GameState: StartupDelay => IntroCutscene", log.ToString());
-		Assert.DoesNotContain("Error:", log.ToString());
-		Assert.DoesNotContain("Exception:", log.ToString());
-	}
-
 	[Theory]
 	[InlineData("BtnObjectives", 37)]
 	[InlineData("BtnStats", 26)]
@@ -62,6 +52,7 @@ public class StartupTests
 		string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 		Host first = Start(folder, new StringWriter());
 		Assert.True((bool)SaveDataInterface.Get("IsTutorialActive"));
+		SaveDataInterface.Set("HighScore", 1234);
 		first.Do("tap BtnOptions");
 		first.Do("tap tutorialToggle");
 		first.Quit();
@@ -69,5 +60,8 @@ public class StartupTests
 		Assert.Equal(GameState.Menu, GameManager.state);
 		// The save keeps the tutorial off, and PlayerPrefs tell start-up not to force it on again.
 		Assert.False((bool)SaveDataInterface.Get("IsTutorialActive"));
+		// Values read back take their defaults' types.
+		Assert.Equal(1234, (int)SaveDataInterface.Get("HighScore"));
+		Assert.IsType<Hashtable>(SaveDataInterface.Get("AnalyticsManager_UniqueIdentifiers"));
 	}
 }

@@ -28,7 +28,7 @@ public class UITests
 	{
 		SceneBuilder.Prepare(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
 		Runtime.BeginScene();
-		new GameObject("UI", typeof(MUISystem), typeof(MUISystemOptions), typeof(MUISounds), typeof(AudioSource));
+		SceneBuilder.Obj("UI", null, typeof(MUISystem), typeof(MUISystemOptions), typeof(MUISounds), typeof(AudioSource));
 	}
 
 	static void Step()
@@ -79,7 +79,7 @@ public class UITests
 	public void TwoButtonDialogButtonsRunTheirOwnCallbackAndClose()
 	{
 		BeginScene();
-		new GameObject("master", typeof(MasterObject)).GetComponent<MasterObject>().enabled = false;
+		SceneBuilder.Obj("master", null, typeof(MasterObject)).GetComponent<MasterObject>().enabled = false;
 		AddString(StringEntry.Yes, "Yes");
 		AddString(StringEntry.No, "No");
 		DialogManager dialogs = new GameObject("Dialogs").AddComponent<DialogManager>();

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (headless): legacy Animation with named states whose time runs with deltaTime x speed.
 // Clips are blank placeholders: a name, a length, a wrap mode and events.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed class Animation : Behaviour, IEnumerable
+	public sealed class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public AnimationClip[] clips = new AnimationClip[0];
@@ -61,20 +60,9 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in States.Values)
-					if (s.enabled)
-						return true;
-				return false;
-			}
-		}
-
 		public void AddClip(AnimationClip clip, string newName)
 		{
-			States[newName] = new AnimationState(this, clip, newName);
+			States[newName] = new AnimationState(this, clip);
 		}
 
 		public bool Play()
@@ -112,29 +100,22 @@ namespace UnityEngine
 			AnimationState state = this[name];
 			return state != null && state.enabled;
 		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return new List<AnimationState>(States.Values).GetEnumerator();
-		}
 	}
 
 	public sealed class AnimationState
 	{
 		internal readonly Animation owner;
 		public AnimationClip clip { get; private set; }
-		public string name { get; private set; }
 		public bool enabled { get; set; }
 		public float time { get; set; }
 		public float speed { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public float length { get { return clip.length; } }
 
-		internal AnimationState(Animation owner, AnimationClip clip, string name)
+		internal AnimationState(Animation owner, AnimationClip clip)
 		{
 			this.owner = owner;
 			this.clip = clip;
-			this.name = name;
 			speed = 1f;
 			wrapMode = clip.wrapMode;
 		}

@@ -135,7 +135,6 @@ namespace UnityEngine
 	public sealed class WWW : IDisposable
 	{
 		AssetBundle bundle;
-		public string url { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
@@ -160,7 +159,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			string path = url.StartsWith("file://") ? url.Substring(7) : null;
 			if (path != null && File.Exists(path))
 				bytes = File.ReadAllBytes(path);

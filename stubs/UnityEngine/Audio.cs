@@ -27,10 +27,6 @@ namespace UnityEngine
 			isPlaying = false;
 		}
 
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 		}

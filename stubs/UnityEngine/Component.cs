@@ -17,21 +17,10 @@ namespace UnityEngine
 			set { go.name = value; }
 		}
 
-		public string tag
-		{
-			get { return go.tag; }
-			set { go.tag = value; }
-		}
-
 		public Animation animation { get { return go.animation; } }
 		public AudioSource audio { get { return go.audio; } }
 		public Collider collider { get { return go.collider; } }
 		public Camera camera { get { return go.camera; } }
-
-		public bool CompareTag(string tag)
-		{
-			return go.CompareTag(tag);
-		}
 
 		public Component GetComponent(Type type)
 		{
@@ -43,24 +32,9 @@ namespace UnityEngine
 			return go.GetComponent<T>();
 		}
 
-		public Component GetComponent(string type)
-		{
-			return go.GetComponent(type);
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return go.GetComponents(type);
-		}
-
 		public Component GetComponentInChildren(Type type)
 		{
 			return go.GetComponentInChildren(type);
-		}
-
-		public T GetComponentInChildren<T>() where T : Component
-		{
-			return go.GetComponentInChildren<T>();
 		}
 
 		public Component[] GetComponentsInChildren(Type type)
@@ -81,16 +55,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
 			return go.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			go.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			go.SendMessage(methodName, value);
 		}
 	}
 

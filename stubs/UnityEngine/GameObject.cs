@@ -14,18 +14,8 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public string tag { get; set; }
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, true)
 		{
-		}
-
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type type in components)
-				AddComponent(type);
 		}
 
 		internal GameObject(string name, bool register)
@@ -38,7 +28,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return t; } }
-		public GameObject gameObject { get { return this; } }
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -62,11 +51,6 @@ namespace UnityEngine
 			active = state;
 			foreach (Transform child in t.children.ToArray())
 				child.gameObject.SetActiveRecursively(state);
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		internal Component CreateComponent(Type type)
@@ -102,14 +86,6 @@ namespace UnityEngine
 			return (T)GetComponent(typeof(T));
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (c.GetType().Name == type && !c.destroyed)
-					return c;
-			return null;
-		}
-
 		public Component[] GetComponents(Type type)
 		{
 			return components.FindAll(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
@@ -130,11 +106,6 @@ namespace UnityEngine
 					return c;
 			}
 			return null;
-		}
-
-		public T GetComponentInChildren<T>() where T : Component
-		{
-			return (T)GetComponentInChildren(typeof(T));
 		}
 
 		public Component[] GetComponentsInChildren(Type type)

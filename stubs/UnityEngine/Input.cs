@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool multiTouchEnabled { get; set; }
 		public static int touchCount { get { return touchList.Length; } }
-		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
 
 		internal static void Reset()
 		{
@@ -61,7 +60,6 @@ namespace UnityEngine
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 

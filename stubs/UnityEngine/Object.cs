@@ -63,11 +63,6 @@ namespace UnityEngine
 				Runtime.destroyQueue.Add(obj);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			Runtime.DestroyNow(obj);
-		}
-
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
 		{
 			Runtime.DestroyNow(obj);

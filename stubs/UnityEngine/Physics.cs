@@ -63,7 +63,6 @@ namespace UnityEngine
 
 	public sealed class Rigidbody : Component
 	{
-		public bool isKinematic;
 	}
 
 	public struct Bounds
@@ -121,9 +120,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics
@@ -196,7 +192,7 @@ namespace UnityEngine
 					continue;
 				float d = c.WorldBounds().Enter(origin, dir);
 				if (d >= 0f && d <= distance)
-					hits.Add(new RaycastHit { collider = c, distance = d, point = origin + dir * d });
+					hits.Add(new RaycastHit { collider = c });
 			}
 			return hits.ToArray();
 		}
