@@ -9,6 +9,7 @@ using UnityEngine;
 public class Host
 {
 	public const float Step = 1f / 30f;
+	bool quitSent;
 
 	public Host(string saveFolder)
 	{
@@ -34,8 +35,12 @@ public class Host
 		Frames(Mathf.CeilToInt(seconds / Step));
 	}
 
+	// The game hears of the quit once, whether a command or the end of the input asks for it.
 	public void Quit()
 	{
+		if (quitSent)
+			return;
+		quitSent = true;
 		Runtime.SendToAll("OnApplicationQuit", null, false);
 		Runtime.quitRequested = true;
 	}
@@ -94,8 +99,8 @@ public class Host
 						yield return c;
 	}
 
-	// A touch at the centre of the named, enabled element's screen bounds (of the screen without a name), pressed for a
-	// frame and lifted. ROW/NAME names the element beside a text showing ROW (a list row's button).
+	// A touch at the centre of the named, enabled element's screen bounds (of the screen without a name), put down and
+	// lifted (four frames). ROW/NAME names the element beside a text showing ROW (a list row's button).
 	public bool Tap(string name)
 	{
 		Vector2? at = Centre(name);

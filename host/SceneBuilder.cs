@@ -34,7 +34,7 @@ public static partial class SceneBuilder
 	static void BuildCore()
 	{
 		Obj("MUISystem", null, typeof(MUISystem), typeof(Camera), typeof(AudioSource), typeof(MUISounds), typeof(MUISystemOptions));
-		GameObject master = Obj("MasterObject", null, typeof(JsonManager), typeof(MasterObject), typeof(AnalyticsManager), typeof(SimpleInventoryManager),
+		Obj("MasterObject", null, typeof(JsonManager), typeof(MasterObject), typeof(AnalyticsManager), typeof(SimpleInventoryManager),
 			typeof(EquipmentManager), typeof(ChallengeManager), typeof(ReviewManager));
 		Obj("SystemIdentifier", null, typeof(SystemIdentifier));
 		Obj("ProgressionSpawner", null, typeof(ProgressionSpawner));

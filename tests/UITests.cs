@@ -115,27 +115,6 @@ public class UITests
 	}
 
 	[Fact]
-	public void DraggingMusicSliderStoresMusicVolume()
-	{
-		BeginScene();
-		MUISlider slider = Image<MUISlider>("Music", null, 0f);
-		slider.maximumSlidePixels = 200f;
-		slider.gameObject.AddComponent<SliderMusic>();
-		slider.gameObject.AddComponent<MUIListScroller>();
-		Runtime.EndScene();
-
-		// The handle shows the default volume, 0.75, at 150 pixels; dragging it 100 pixels left gives 0.25.
-		foreach (float x in new float[] { 150f, 150f, 50f })
-		{
-			Runtime.SetMouse(new Vector3(240f + x, 400f, 0f), true);
-			Step();
-		}
-		Runtime.SetMouse(new Vector3(290f, 400f, 0f), false);
-		Step();
-		Assert.Equal(0.25f, PlayerPrefs.GetFloat("Music Volume"), 3);
-	}
-
-	[Fact]
 	public void ChallengeNotificationsShowInTurnForTheirAnimationAndThenHide()
 	{
 		BeginScene();

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (headless): Input, fed by the host through Runtime's input calls.
+// Stand-in for the Unity engine (headless): Input, fed by the host through Runtime's input calls. The device has a
+// touch screen and no mouse: the mouse position follows the first touch, the mouse button is never down.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,7 +8,6 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		internal static Touch[] touchList = new Touch[0];
-		internal static bool mouseHeld, mouseWasHeld;
 
 		public static Vector3 acceleration { get; internal set; }
 		public static Vector3 mousePosition { get; internal set; }
@@ -18,7 +18,6 @@ namespace UnityEngine
 		{
 			keysDown.Clear();
 			touchList = new Touch[0];
-			mouseHeld = mouseWasHeld = false;
 			acceleration = new Vector3(-1f, 0f, 0f);
 			mousePosition = Vector3.zero;
 		}
@@ -26,7 +25,6 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			keysDown.Clear();
-			mouseWasHeld = mouseHeld;
 		}
 
 		public static bool GetKeyDown(KeyCode key)
@@ -41,17 +39,17 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button)
 		{
-			return button == 0 && mouseHeld;
+			return false;
 		}
 
 		public static bool GetMouseButtonDown(int button)
 		{
-			return button == 0 && mouseHeld && !mouseWasHeld;
+			return false;
 		}
 
 		public static bool GetMouseButtonUp(int button)
 		{
-			return button == 0 && !mouseHeld && mouseWasHeld;
+			return false;
 		}
 	}
 

@@ -74,12 +74,8 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			foreach (GameObject go in Runtime.Scene())
-				if (go.active)
-					foreach (Component c in go.components)
-						if (type.IsInstanceOfType(c) && !c.destroyed)
-							return c;
-			return null;
+			Object[] found = FindObjectsOfType(type);
+			return found.Length > 0 ? found[0] : null;
 		}
 
 		public static Object[] FindObjectsOfType(Type type)

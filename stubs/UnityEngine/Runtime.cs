@@ -197,12 +197,6 @@ namespace UnityEngine
 				Input.mousePosition = touches[0].position;
 		}
 
-		public static void SetMouse(Vector3 position, bool held)
-		{
-			Input.mousePosition = position;
-			Input.mouseHeld = held;
-		}
-
 		internal static bool Send(MonoBehaviour mb, string name, object arg, bool hasArg)
 		{
 			MethodInfo m = Find(mb.GetType(), name, arg, hasArg);
