@@ -42,7 +42,7 @@ public class AnimationEvents : MonoBehaviour
 		// detonation so it cannot hit anything on the way.
 		introCutsceneMissile = Pool.Instantiate(introCutsceneMissilePrefab, transform.position, transform.rotation);
 		introCutsceneMissile.collider.enabled = false;
-		introCutsceneMissile.animation.Play("MissleIntroCutscene");
+		introCutsceneMissile.animation.Play("MissileIntroCutscene");
 		introCutsceneMissileProjectile = introCutsceneMissile.GetComponent<Projectile>();
 		introCutsceneMissileProjectile.enabled = false;
 	}

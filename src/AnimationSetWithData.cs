@@ -86,10 +86,10 @@ public class AnimationSetWithData : AnimationSet {
 				animationClips.RemoveAt(n);
 				n--;
 			}
-			else if(!(n < animData.Count && animData[n].name == animationClips[n].name)) {
+			else if(!(n < animData.Count && animData[n] != null && animData[n].name == animationClips[n].name)) {
 				bool match = false;
 				for(int i = 0; i < animData.Count; i++) {
-					if(animationClips[n].name == animData[i].name) {
+					if(animData[i] != null && animationClips[n].name == animData[i].name) {
 							match = true;
 						break;
 					}

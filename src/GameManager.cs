@@ -1269,9 +1269,9 @@ public class GameManager : MonoBehaviour
 				{
 					cameraController.animation.Stop("CameraMenuLoop");
 				}
-				if(levelStartObject != null)
+				if(menuLoopObject != null)
 				{
-					ToggleMenuLoop(false, levelStartObject.transform);
+					ToggleMenuLoop(false, menuLoopObject.transform);
 				}
 				HideBannerAd();
 				break;
@@ -1693,7 +1693,7 @@ public class GameManager : MonoBehaviour
 			
 			AnalyticsManager.LevelAndSessionCounter("Shots", shotsFired);
 			AnalyticsManager.LevelAndSessionCounter("TargetsHit", shotHits);
-			AnalyticsManager.LevelAndSessionCounter("Accuracy", shotsFired > 0 ? Mathf.RoundToInt((float) shotHits / (float) shotsFired) : 0);
+			AnalyticsManager.LevelAndSessionCounter("Accuracy", shotsFired > 0 ? Mathf.RoundToInt((float) shotHits / (float) shotsFired * 100f) : 0);
 			AnalyticsManager.LevelAndSessionCounter("WallsDestroyed", obstaclesDestroyed);
 			
 			AnalyticsManager.LevelAndSessionEvent("PowerupUsed.AutoPilot", autoPilotsUsed.ToString());

@@ -78,6 +78,7 @@ public class InputManager : MonoBehaviour
 		{
 			zRot = Mathf.Lerp(zRot, lastZRot, 0.5f);
 		}
+		lastZRot = zRot;
 		// Shifts the angle so that holding the device in the fallback direction reads as zero.
 		zRot -= Mathf.PI/2f;
 		
@@ -192,9 +193,14 @@ public class InputManager : MonoBehaviour
 					}
 				}
 				
-				GeneratedPlugin.DebugLog("Got swipe of: " + swipe);
-				// Throws if nothing has subscribed to GotTouch.
-				GotTouch(swipe);
+				// A touch is reported once: as a swipe as soon as it is one, else as a tap when the finger lifts.
+				if(swipe != Swipe.None || !activeTouch)
+				{
+					GeneratedPlugin.DebugLog("Got swipe of: " + swipe);
+					// Throws if nothing has subscribed to GotTouch.
+					GotTouch(swipe);
+					hasEatenTouch = true;
+				}
 			}
 		}
 	}

@@ -59,7 +59,7 @@ public class LegoObstacle : MonoBehaviour
 	public void TakeHit ()
 	{
 		hitsTaken++;
-		if(hitsTaken >= numberOfHits)
+		if(hitsTaken >= numberOfHits && !isDestroyed)
 		{
 			GameManager.instance.obstaclesDestroyed++;
 			isDestroyed = true;

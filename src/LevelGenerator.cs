@@ -558,7 +558,7 @@ public class LevelGenerator : MonoBehaviour
     // that side) falls straight through to the next one in the same frame. Because of this
     // increment, the enum order is the execution order: GenerateUp runs before GenerateRight.
     this.advanceLevelStep = (LevelGenerator.AdvanceLevelStep)((int)this.advanceLevelStep + 1);
-    if (continueNow)
+    if (continueNow && this.advanceLevelStep != LevelGenerator.AdvanceLevelStep.Done)
     {
       this.AdvanceGeneration();
     }
@@ -1085,6 +1085,7 @@ public class LevelGenerator : MonoBehaviour
       coin.position = coinPosition;
       if (coin != null)
       {
+        theHallway.spawnedObjects.Add(coin);
         this.CheckObjectForSpawners(coin, theHallway);
       }
       coinPosition = coinPosition + forward * 5f;

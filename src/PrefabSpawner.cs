@@ -30,7 +30,7 @@ public class PrefabSpawner : MonoBehaviour
 			Transform asset = AssetManager.instance.GetAsset<Transform>((string)prefabName, false);
 			if (asset == null)
 			{
-				GeneratedPlugin.DebugLogError("Unable to spawn " + asset);
+				GeneratedPlugin.DebugLogError("Unable to spawn " + (string)prefabName);
 			}
 			else
 			{

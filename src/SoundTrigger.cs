@@ -93,8 +93,7 @@ public class SoundTrigger : MonoBehaviour
             else
             {
                 Vector3 newPosition = player.transform.position;
-                // Speed is distance moved per frame, not per second, so it varies with frame rate.
-                speed = (newPosition - oldPosition).magnitude;
+                speed = (newPosition - oldPosition).magnitude / Time.deltaTime;
                 oldPosition = newPosition;
             }
 

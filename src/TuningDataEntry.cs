@@ -353,9 +353,10 @@ public class TuningDataEntry
             }
 
             types_total_helper = types + ((ObstacleType)i) + "(" + obstacleWeights[i] + "/" + maxViaWeightData + ", " + total_obstacleWeights[i] + ")  ";
-            // The finished strings are built but never output from this method.
             types = types_total_helper;
         }
+
+        GeneratedPlugin.DebugLog(weights + "\n" + coins + "\n" + obstacles + "\n" + types);
     }
 
 }

@@ -114,10 +114,14 @@ public class iOSMusicManager : MonoBehaviour
 
     internal void PlayPrevCue()
     {
+        AudioClip playedCue = prevCue;
+
         PlayMusicCue(prevCue, waitTime);
 
         // Swaps the two cues, so repeated calls alternate between them.
         prevCue = curCue;
+
+        curCue = playedCue;
     }
     
     internal void SkipTrack()
@@ -133,8 +137,8 @@ public class iOSMusicManager : MonoBehaviour
             cueTimer = 0;
             
             song.Clear();
-            // Throws if the shared SoundManager source has no clip loaded.
-            song.Add("SongName", SoundManager.instance.audio.clip.name);
+            if (SoundManager.instance.audio.clip != null)
+                song.Add("SongName", SoundManager.instance.audio.clip.name);
 
             if (useMusicPlaylist)
             {
@@ -164,6 +168,8 @@ public class iOSMusicManager : MonoBehaviour
 		if (!musicPaused)
 		{
 			SoundManager.PlayAudioSource(audio);
+
+			beginCueTimer = true;
 		}
     }
     
@@ -301,7 +307,8 @@ public class iOSMusicManager : MonoBehaviour
             if (skipTimer >= minSkipTime)
             {
                 isSkippingTrack = false;
-                
+
+                skipTimer = 0.0f;
             }
         }
         
@@ -517,6 +524,11 @@ public class iOSMusicManager : MonoBehaviour
 
     public IEnumerator ChangeMusicNoStream(AudioClip newCue, float fadeOutTime, float fadeInTime, float newVol, bool loop)
     {
+        // Update fades by the fields, so they take the times given here.
+        this.fadeOutTime = fadeOutTime;
+
+        this.fadeInTime = fadeInTime;
+
         if (audio.isPlaying)
         {
             curVolume = initialVolume;

@@ -153,19 +153,22 @@ public class GameplayTests
 		Runtime.EndScene();
 		List<Swipe> got = new List<Swipe>();
 		InputManager.GotTouch += got.Add;
-		Vector2[] positions = { new Vector2(100f, 100f), new Vector2(130f, 100f), new Vector2(100f, 300f) };
-		for (int i = 0; i < positions.Length; i++)
+		// Each touch is held for frames, then lifted; it is reported once.
+		System.Action<Vector2[]> touch = path =>
 		{
-			Runtime.SetTouches(new Touch { position = positions[i], phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved });
-			Runtime.Step(1f / 30f);
-			input.DoUpdate();
-		}
-		Runtime.SetTouches();
-		Runtime.Step(1f / 30f);
-		input.DoUpdate();
-		Runtime.SetTouches(new Touch { position = new Vector2(Screen.width / 2, Screen.height / 2), phase = TouchPhase.Began });
-		Runtime.Step(1f / 30f);
-		input.DoUpdate();
-		Assert.Equal(new[] { Swipe.None, Swipe.None, Swipe.Up, Swipe.Up }, got);
+			for (int i = 0; i <= path.Length; i++)
+			{
+				if (i < path.Length)
+					Runtime.SetTouches(new Touch { position = path[i], phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved });
+				else
+					Runtime.SetTouches();
+				Runtime.Step(1f / 30f);
+				input.DoUpdate();
+			}
+		};
+		touch(new[] { new Vector2(100f, 100f), new Vector2(130f, 100f), new Vector2(130f, 100f) });
+		touch(new[] { new Vector2(100f, 100f), new Vector2(100f, 300f), new Vector2(100f, 300f) });
+		touch(new[] { new Vector2(Screen.width / 2, Screen.height / 2), new Vector2(Screen.width / 2, Screen.height / 2) });
+		Assert.Equal(new[] { Swipe.None, Swipe.Up }, got);
 	}
 }

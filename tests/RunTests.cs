@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +54,10 @@ public class RunTests
 		host.Wait(1f);
 		Assert.Equal(60f, InputManager.zRotInDegrees, 0);
 		Assert.Equal(-0.87f, Player.transform.up.x, 2);
+		// Held still, the damped roll settles on the device's angle.
+		host.Do("tilt -88");
+		host.Wait(1f);
+		Assert.Equal(-88f, InputManager.zRotInDegrees, 0);
 	}
 
 	[Fact]
@@ -60,9 +65,13 @@ public class RunTests
 	{
 		Host host = Run(Menu());
 		LegoJunction junction = LevelGenerator.instance.GetJunctionEntryPoint();
+		Func<bool> firstHallwayCoins = () => UnityEngine.Object.FindObjectsOfType(typeof(CoinSpawner)).Any(s => ((CoinSpawner)s).transform.position.z < 240f);
 		Until(host, () => Player.tubePosition.z > 245f, 15f);
+		Assert.True(firstHallwayCoins());
 		host.Do("swipe left");
 		host.Wait(1f);
+		// The hallway left behind takes its coin trails back to the pool.
+		Assert.False(firstHallwayCoins());
 		Assert.Equal(0f, Vector3.Distance(Vector3.left, Player.tubeForward), 3);
 		Assert.NotSame(junction, LevelGenerator.instance.GetJunctionEntryPoint());
 		Assert.True(LevelGenerator.instance.GetJunctionEntryPoint().turnPoint.position.x < -100f);
@@ -119,6 +128,9 @@ public class RunTests
 		Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { game.shotsFired, game.shotHits, game.targetsHit, game.obstaclesDestroyed });
 		Assert.False(target.gameObject.active);
 		Assert.Equal(PlayerState.Active, Player.state);
+		// A further hit on the destroyed door counts it no more.
+		door.TakeHit();
+		Assert.Equal(1, game.obstaclesDestroyed);
 	}
 
 	[Fact]
