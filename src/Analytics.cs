@@ -328,7 +328,7 @@ public class Analytics
         }
         else
         {
-            for (int i = 0; i < buckets.Length-1; i++)
+            for (int i = 0; i < buckets.Length; i++)
             {
                 int prev = buckets[i];
                 int cur = prev;

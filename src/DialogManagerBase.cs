@@ -60,7 +60,11 @@ public class DialogManagerBase : MonoBehaviour
         dialog.id = id;
 
         if (activeDialog != null)
+        {
             dialogList.Add(dialog);
+            if (dialogList.Count > MAX_NUMBER_OF_DIALOGS)
+                dialogList.RemoveAt(0);
+        }
         else
             OpenDialog(dialog);
 
@@ -90,10 +94,7 @@ public class DialogManagerBase : MonoBehaviour
 
     public void UpdateDialogData(int id, string key, object val)
     {
-        if (activeDialog == null)
-            return;
-
-        if (activeDialog.id == id)
+        if (activeDialog != null && activeDialog.id == id)
         {
             activeDialog.replacementData[key] = val;
             // Queued dialogs only have their data updated; it is applied when they open.

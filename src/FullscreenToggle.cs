@@ -16,11 +16,11 @@ public class FullscreenToggle : SliderBase {
 		// 0.5 changes nothing.
 		if(val < .5f && value == 1) {
 			value = 0;
-			Screen.fullScreen = true;
+			Screen.fullScreen = false;
 		}
 		else if(val > .5f && value == 0) {
 			value = 1;
-			Screen.fullScreen = false;
+			Screen.fullScreen = true;
 		}
 		
 		PlayerPrefs.SetInt("FullScreen", value);

@@ -115,7 +115,7 @@ public class LoginFacebookToParse : LoginObject
 		{
 			GeneratedPlugin.DebugLogError("Facebook is messed up, that shouldn't happen");
 			failed = true;
-			yield return 0;
+			yield break;
 		}
 		
 		user = new ParseUser();

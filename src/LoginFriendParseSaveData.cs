@@ -34,7 +34,7 @@ public class LoginFriendParseSaveData : LoginObject {
 		if(Application.isEditor) { // use fixed test ids in the editor
 			entries.Add("FB1000000001");
 			entries.Add("FB1000000002");
-		} else {
+		} else if(LoginFacebookFriends.facebookEntries != null) {
 			foreach(KeyValuePair<string, FacebookEntry> kvp in LoginFacebookFriends.facebookEntries) {
 				entries.Add("FB" + kvp.Value.id);
 			}

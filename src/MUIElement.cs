@@ -553,13 +553,14 @@ public class MUIElement : Replaceable
 				{
 					Transform newParent = parentElem.GetAnchorChild();
 					// The element is moved under the parent's anchor child when it has one. The
-					// base GetAnchorChild returns null, which moves the element to the scene root.
-					transform.parent = newParent;
+					// base GetAnchorChild returns null, which leaves the element under the parent.
+					if (newParent != null)
+						transform.parent = newParent;
 				}
 			}
 
 			//unregister with old parent
-			if (parentElement != null) UnregisterChild(this.parentElement);
+			if (parentElement != null) parentElement.UnregisterChild(this);
 			
 			Vector2 previousScale = GetWorldScale();
 			

@@ -446,7 +446,7 @@ public class MUIList : MUIElement
 		this.clippingHeight = height;
 		// The list's origin is its top-left corner, so it is moved half a size left and up to
 		// cover bounds centred on the parent.
-		this.transform.position = new Vector3(-width * 0.5f, height * 0.5f, this.transform.position.z);
+		this.transform.localPosition = new Vector3(-width * 0.5f, height * 0.5f, this.transform.localPosition.z);
 		this.UpdateOriginalPosition();
 		// For all children which want to match parent size, StretchToBounds
 		for( int i = 0; i < this.dynamicElements.Count; ++i )

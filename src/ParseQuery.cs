@@ -74,7 +74,7 @@ public class ParseQuery
 				}
 				else
 				{
-					Hashtable compareHash = new Hashtable();
+					Hashtable compareHash = whereHash[constraint.variable] as Hashtable ?? new Hashtable();
 					whereHash[constraint.variable] = compareHash;
 					compareHash[compare] = constraint.value;
 				}

@@ -89,6 +89,7 @@ public class ZaxxonAdManager : MonoBehaviour
     private bool willShowPlayerResults = false;
     private AdPlacement currentAdPlacement;
     private bool doFlurryBackup = false;
+    private bool resumeGameStart = false;
     private bool doingPlayHavenVGP = false;
 
     internal static ZaxxonAdManager instance
@@ -179,8 +180,10 @@ public class ZaxxonAdManager : MonoBehaviour
     public void ProcessTrigger(AdTrigger trigger)
     {
         // Cleared on every trigger so a fallback flag set by an earlier placement cannot leak into
-        // this one; cases that want an interstitial fallback set it again before requesting.
-        doFlurryBackup = false;
+        // this one; cases that want an interstitial fallback set it again before requesting, and
+        // the game start raised by a resume is given it by the resume.
+        doFlurryBackup = resumeGameStart;
+        resumeGameStart = false;
 
         switch (trigger)
         {
@@ -207,12 +210,9 @@ public class ZaxxonAdManager : MonoBehaviour
                     // GameResume when the pause was not caused by an ad.
                     if (pausedByAd == false)
                     {
-                        // Set before the nested call, and GameStart itself does not reset it after
-                        // the entry reset, so the GameStart request inherits the fallback.
-                        doFlurryBackup = true;
-                        // Re-entering ProcessTrigger resets doFlurryBackup to false at the top,
-                        // which would undo the line above; the nested call clears it again, so
-                        // GameStart from a resume ends up without a fallback.
+                        // Taken up by the entry of the nested call, so the GameStart request
+                        // inherits the fallback.
+                        resumeGameStart = true;
                         ProcessTrigger(AdTrigger.GameStart);
                     }
                 }

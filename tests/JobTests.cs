@@ -170,6 +170,10 @@ public class JobTests : IDisposable
 		Assert.Equal("300", Row<BitmapTextRenderer>("BestRun_Score", "details").text);
 		Assert.Equal("2", Row<BitmapTextRenderer>("Total_Games", "details").text);
 		Assert.Equal("200", Row<BitmapTextRenderer>("Average_Score", "details").text);
+		// The results report the run's distance bucket; the last bucket gets its range too.
+		host.Do("tap BtnBack");
+		Run(host, 500000f, 0f);
+		Assert.Contains("logEvent: Level:100001-1000000", log.ToString());
 	}
 
 	[Fact]
@@ -203,6 +207,8 @@ public class JobTests : IDisposable
 		host.Do("background");
 		host.Do("foreground");
 		Assert.Contains("ProcessTrigger @GameResume x1", log.ToString());
+		// The game start a resume raises may fall back to an interstitial.
+		Assert.Contains("flurryBackup=True, phGO=phGameStart", log.ToString());
 	}
 
 	[Fact]

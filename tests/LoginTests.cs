@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -50,6 +51,43 @@ public class LoginTests
 		Assert.All(log.ToString().Split('\n').Where(line => line.StartsWith("Error:")), line => Assert.StartsWith("Error: login refused", line));
 		Assert.DoesNotContain("Exception:", log.ToString());
 		Assert.Equal("guest", (string)JObject.Parse(File.ReadAllText(Path.Combine(folder, "SaveData.json")))["username"]);
+	}
+
+	// Without a Facebook profile or friends list, as on a guest's start, the Parse login fails and the friends' save data
+	// query goes out with no friends; neither throws.
+	[Fact]
+	public void ParseLoginsWithoutFacebookDataFailOrQueryWithNoFriends()
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			Host host = new Host(NewFolder());
+			host.Wait(1f);
+			LoginFacebookToParse.instance.LoginInit();
+			LoginFriendParseSaveData.instance.LoginInit();
+			host.Wait(1f);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.True(LoginFacebookToParse.instance.failed);
+		Assert.Contains("Error: query failed", log.ToString());
+		Assert.DoesNotContain("Exception:", log.ToString());
+	}
+
+	// A lower and an upper bound on one field both go into the query.
+	[Fact]
+	public void AParseQueryKeepsBothBoundsOfARange()
+	{
+		ParseQuery query = new ParseQuery();
+		query.AddConstraint("score", ParseQueryComparison.GreaterThan, 10);
+		query.AddConstraint("score", ParseQueryComparison.LessThan, 20);
+		Hashtable score = (Hashtable)((Hashtable)query.GenerateHash()["where"])["score"];
+		Assert.Equal(10, score["$gt"]);
+		Assert.Equal(20, score["$lt"]);
 	}
 
 	// A message read and another deleted stay read and deleted in the next start.

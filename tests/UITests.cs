@@ -112,6 +112,39 @@ public class UITests
 			Assert.False(dialogs.DialogActive());
 		}
 		Assert.Equal("ok cancel ", pressed);
+
+		// A queued dialog's data, updated once the dialog before it has closed, shows when it opens.
+		int first = dialogs.DoTwoButtonDialog("first", "title", null, "Go", null, "Stay");
+		dialogs.DoTwoButtonDialog("second", "title", e => dialogs.UpdateDialogData(first, "okbuttontext", "Went"), "OK", null, "Cancel");
+		Touch(-100f, -100f);
+		Assert.Equal("Went", GameObject.Find("OkText").GetComponent<BitmapTextRenderer>().text);
+	}
+
+	[Fact]
+	public void TheFullscreenSliderMovedOffTheStoredSideSwitchesTheDisplayThatWay()
+	{
+		BeginScene();
+		GameObject go = new GameObject("Fullscreen");
+		go.AddComponent<MUISlider>();
+		FullscreenToggle toggle = go.AddComponent<FullscreenToggle>();
+		Runtime.EndScene();
+		toggle.OnSliderUpdated(0f);
+		Assert.Equal(0, PlayerPrefs.GetInt("FullScreen", 1));
+		Assert.False(Screen.fullScreen);
+		toggle.OnSliderUpdated(1f);
+		Assert.True(Screen.fullScreen);
+	}
+
+	[Fact]
+	public void AListStretchedToBoundsCoversThemAroundItsParent()
+	{
+		BeginScene();
+		MUIImage parent = Image<MUIImage>("Parent", null, 100f);
+		MUIList list = Add<MUIList>("List", parent.transform, 0f);
+		Runtime.EndScene();
+		Step();
+		list.StretchToBounds(200, 100);
+		Assert.Equal(new Vector3(0f, 50f, 0f), list.transform.position);
 	}
 
 	[Fact]
