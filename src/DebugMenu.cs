@@ -77,11 +77,12 @@ public class DebugMenu : MonoBehaviour
 
     public void AddDebugMenuEntry(string prefabName, Dictionary<string, object> data)
     {
-        // A missing prefab is only logged; the Instantiate call that follows still runs with it.
+        // A missing prefab is logged and adds no entry.
         Transform debugMenuItemPrefab = AssetManager.instance.GetAsset<Transform>(prefabName);
         if (debugMenuItemPrefab == null)
         {
             GeneratedPlugin.DebugLogError("?");
+            return;
         }
         Transform debugMenuItem = Pool.Instantiate(debugMenuItemPrefab, debugMenuItemPrefab.position, debugMenuItemPrefab.rotation);
         Util.DoReplacements(debugMenuItem, data);

@@ -91,7 +91,7 @@ public class GUIDebugScreen : MUIScreen
 	private void DialogTestClicked(MUIElement element)
 	{
 		// Each click shows the next dialog type: two-button, one-button, then status. After the
-		// third click testIdx is 3 and FixedUpdate takes over.
+		// third click testIdx is 3 or more and FixedUpdate takes over.
 		if (testIdx == 0)
 		{
 			DialogManager.instance.DoTwoButtonDialog("Message 2", "Title 2", null, "OK 2", null, "NO 2");
@@ -111,7 +111,7 @@ public class GUIDebugScreen : MUIScreen
 	{
 		// The status dialog opened on the third click is closed after two seconds of fixed time,
 		// and the cycle starts over at zero.
-		if (testIdx == 3)
+		if (testIdx >= 3)
 		{
 			timer += Time.fixedDeltaTime;
 			if (timer >= 2f)

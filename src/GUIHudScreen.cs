@@ -115,9 +115,9 @@ public class GUIHudScreen : GUIScreenBase
 	{
 		pct = Mathf.Clamp01(pct);
 
-		// Compared after clamping, so out-of-range values that clamp to the current value are
-		// ignored.
-		if(pct == shockwavePct)
+		// Compared after clamping, so out-of-range values that clamp to the current value and
+		// target are ignored.
+		if(pct == shockwavePct && pct == idealShockwavePct)
 			return;
 
 		idealShockwavePct = pct;

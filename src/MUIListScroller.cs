@@ -308,6 +308,7 @@ public class MUIListScroller : MonoBehaviour {
 			if( touchLastFrame && MUISystem.instance.mouseInfo[touchLastFrameIdx].mouseDown )
 			{
 				mouseDownOnElement = true;
+				mouseButtonDown = touchLastFrameIdx;
 			}
 			
 			if( mouseDownOnElement )

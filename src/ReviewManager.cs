@@ -24,6 +24,7 @@ public class ReviewManager : Saveable
         if (data == null)
         {
             GeneratedPlugin.DebugLogError("unable to get assets/template/resources/review_settings.json.txt");
+            return;
         }
 
         initialized = true;
