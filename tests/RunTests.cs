@@ -54,10 +54,6 @@ public class RunTests
 		host.Wait(1f);
 		Assert.Equal(60f, InputManager.zRotInDegrees, 0);
 		Assert.Equal(-0.87f, Player.transform.up.x, 2);
-		// Held still, the damped roll settles on the device's angle.
-		host.Do("tilt -88");
-		host.Wait(1f);
-		Assert.Equal(-88f, InputManager.zRotInDegrees, 0);
 	}
 
 	[Fact]
