@@ -79,9 +79,7 @@ public class GUIDebugScreen : MUIScreen
 			{
 				if(kvp.Value != null)
 				{
-					RealCurrencyPurchaseEntry tmpPurchaseEntry = kvp.Value as RealCurrencyPurchaseEntry;
-
-					PurchaseManager.Purchase(tmpPurchaseEntry);
+					PurchaseManager.Purchase(kvp.Value as RealCurrencyPurchaseEntry);
 					break;
 				}
 			}

@@ -33,8 +33,7 @@ public class MUIListScroller : MonoBehaviour {
 			watchedElement = GetComponent<MUIList>();
 			if( watchedElement != null)
 			{
-				MUIList tmpList = (MUIList)watchedElement;
-				tmpList.DoEvent( MUIEvent.MomentumScrollSettled );
+				watchedElement.DoEvent( MUIEvent.MomentumScrollSettled );
 			}
 			
 			if( watchedElement == null )
@@ -62,7 +61,7 @@ public class MUIListScroller : MonoBehaviour {
 			sliderSO = watchedElement as MUISlider;
 		}
 		
-		bool isSlider = sliderSO != null ? true : false;
+		bool isSlider = sliderSO != null;
 		
 		// depending on whether we're dealing with a list or a slider, determine whether the player is dragging the 
 		// content on the horizontal or vertical axis
