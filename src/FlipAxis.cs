@@ -2,11 +2,11 @@ using UnityEngine;
 
 /// \enum FlipAxis
 /// \brief Axis that would get flipped by flipX, flipY or flipZ
+/// <summary>
+/// Each name lists the plane that stays fixed; the flipped axis is the one left out.
+/// </summary>
 public enum FlipAxis
 {
-    /// <summary>
-    /// Each name lists the plane that stays fixed; the flipped axis is the one left out.
-    /// </summary>
     YZ = 0,   // flip X
     XZ = 1,   // flip Y
     XY = 2,   // flip Z

@@ -2,12 +2,12 @@ using UnityEngine;
 
 /// \enum MUIEvent
 /// \brief callback events that a button or list can make.
+/// <summary>
+/// Click is pinned to 0 and the rest follow in sequence, so inserting a value shifts every
+/// later number that has been stored or serialized.
+/// </summary>
 public enum MUIEvent
 {
-    /// <summary>
-    /// Click is pinned to 0 and the rest follow in sequence, so inserting a value shifts every
-    /// later number that has been stored or serialized.
-    /// </summary>
     Click = 0,            /// < the element has been clicked.
     DoubleClick,          /// < the element has been double clicked.
     MouseDown,            /// < the mouse just went down over an element.

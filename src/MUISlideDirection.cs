@@ -2,11 +2,11 @@ using UnityEngine;
 
 /// \enum MUISlideDirection
 /// \brief direction a menu piece can slide
+/// <summary>
+/// The screen edge a piece enters from.
+/// </summary>
 public enum MUISlideDirection
 {
-    /// <summary>
-    /// The screen edge a piece enters from.
-    /// </summary>
     Bottom,  /// < from the bottom screen edge
     Top,     /// < from the top screen edge
     Left,    /// < from the left screen edge

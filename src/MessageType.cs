@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Kind of message the game shows.
+/// </summary>
 public enum MessageType
 {
-    /// <summary>
-    /// Kind of message the game shows.
-    /// </summary>
     System,
     HelpFriendRequest,
     HelpFriendReward

@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// UI element an effect attaches to.
+/// </summary>
 public enum ScreenEffectAnchor
 {
-    /// <summary>
-    /// UI element an effect attaches to.
-    /// </summary>
     None,
     HUD_HealthBar,
     HUD_ShieldBar

@@ -1,12 +1,12 @@
 using UnityEngine;
 
 /// \enum ScreenEffectDepth
+/// <summary>
+/// The value equals the depth in metres given in the name; a lower value is closer to the
+/// viewer.
+/// </summary>
 public enum ScreenEffectDepth
 {
-    /// <summary>
-    /// The value equals the depth in metres given in the name; a lower value is closer to the
-    /// viewer.
-    /// </summary>
     UI_Farthest_90m = 90,
     UI_EvenFarther_80m = 80,
     UI_Farther_70m = 70,

@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Vertical text alignment.
+/// </summary>
 public enum TextVAlignment
 {
-    /// <summary>
-    /// Vertical text alignment.
-    /// </summary>
     Center,
     Top,
     Bottom,

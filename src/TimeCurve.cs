@@ -3,11 +3,11 @@ using UnityEngine;
 [ExecuteInEditMode]
 /// \enum TimeCurve
 /// \brief The various time curves you can dynamically apply to an interpolation over time.
+/// <summary>
+/// Easing curve applied to an interpolation.
+/// </summary>
 public enum TimeCurve
 {
-    /// <summary>
-    /// Easing curve applied to an interpolation.
-    /// </summary>
     Linear,
     Sin,
     Squared,
