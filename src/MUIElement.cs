@@ -500,7 +500,7 @@ public class MUIElement : Replaceable
 	public bool HasFlag(MUIElementFlags flag)
 	{
 		int iflag = (int)flag;
-		return !((flags & iflag) == 0);
+		return (flags & iflag) != 0;
 	}
 
 	/// <summary>
