@@ -205,35 +205,35 @@ public class Analytics
             return;
 
         string[] chopper = new string[] { "\n" };
-        string[] strArray1 = stackTrace.Split(chopper, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] frames = stackTrace.Split(chopper, System.StringSplitOptions.RemoveEmptyEntries);
         string formattedStack = string.Empty;
         bool failed = false;
-        foreach (string str in strArray1)
+        foreach (string frame in frames)
         {
             // Unity frames look like "Method (at path/File.cs:12)"; this keeps the method and the
             // file name with line, dropping the folders and brackets.
-            if (str.Contains(" (at"))
+            if (frame.Contains(" (at"))
             {
                 chopper = new string[] { " (at " };
-                string[] strArray2 = str.Split(chopper, System.StringSplitOptions.RemoveEmptyEntries);
-                if(strArray2.Length < 2)
+                string[] parts = frame.Split(chopper, System.StringSplitOptions.RemoveEmptyEntries);
+                if(parts.Length < 2)
                 {
                     failed=true;
                     break;
                 }
-                formattedStack = formattedStack + strArray2[0];
+                formattedStack = formattedStack + parts[0];
                 chopper = new string[] { "/" };
-                strArray2 = strArray2[1].Split(chopper, System.StringSplitOptions.RemoveEmptyEntries);
+                parts = parts[1].Split(chopper, System.StringSplitOptions.RemoveEmptyEntries);
 
-                if(strArray2.Length == 0)
+                if(parts.Length == 0)
                 {
                     failed = true;
                     break;
                 }
-                string str2 = strArray2[strArray2.Length - 1];
-                str2 = str2.Replace("(", string.Empty);
-                str2 = str2.Replace(")", string.Empty);
-                formattedStack = formattedStack + str2 + " ";
+                string fileAndLine = parts[parts.Length - 1];
+                fileAndLine = fileAndLine.Replace("(", string.Empty);
+                fileAndLine = fileAndLine.Replace(")", string.Empty);
+                formattedStack = formattedStack + fileAndLine + " ";
             }
         }
 

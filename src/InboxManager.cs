@@ -83,18 +83,18 @@ public class InboxManager : LoginObject {
 	}
 	
 	public void ReadMessage(int index)  {
-		bool didOnMe = false;
+		bool changed = false;
 		InboxMessage inboxMessage = allmessages[index];
 		int messageId = inboxMessage.id;
 		if(allmessages[index].unread) {
 			allmessages[index].unread = false;
-			didOnMe = true;
+			changed = true;
 		}
 		if(messageId != 0 && !readmessages.Contains(messageId)) {
 			readmessages.Add(messageId);
-			didOnMe = true;
+			changed = true;
 		}
-		if(didOnMe) {
+		if(changed) {
 			messagesChanged();
 		}
 		
@@ -160,7 +160,7 @@ public class InboxManager : LoginObject {
 	}
 	
 	public void DeleteMessage(int index) {
-		bool didOnMe = false;
+		bool changed = false;
 		InboxMessage inboxMessage = allmessages[index];
 		if(inboxMessage.type != MessageType.System) {
 			if(!deletedfriendmessages.Contains(inboxMessage.srcGameMessage.gameId)) {
@@ -168,21 +168,21 @@ public class InboxManager : LoginObject {
 			}
 			allmessages.RemoveAt(index);
 			gamemessages.Remove(inboxMessage.srcGameMessage);
-			didOnMe = true;
+			changed = true;
 		} else {
 			int messageId = allmessages[index].id;
 			if(!allmessages[index].deleted) {
 				allmessages[index].deleted = true;
 				allmessages.RemoveAt(index);
-				didOnMe = true;
+				changed = true;
 			}
 			if(messageId != 0 && !deletedmessages.Contains(messageId)) {
 				deletedmessages.Add(messageId);
-				didOnMe = true;
+				changed = true;
 			}
 		}
 
-		if(didOnMe) {
+		if(changed) {
 			messagesChanged();
 			SaveDataInterface.Save();
 		}
@@ -422,6 +422,4 @@ public class InboxManager : LoginObject {
 	
 	internal DateTime nextMessageTime;
 	internal List<InboxMessage> futuremessages;
-
-	static Predicate<InboxMessage> co;
 }

@@ -912,7 +912,7 @@ public class ZaxxonAdManager : MonoBehaviour
 
     private void PlayHavenOpenRequestSuccess(int requestId)
     {
-        // This handler is never subscribed in the shown code, so readiness is otherwise only set
+        // This handler is never subscribed, so readiness is otherwise only set
         // from OpenNotification in Start.
         playhavenReady = true;
     }
