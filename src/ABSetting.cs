@@ -3,11 +3,11 @@ using System;
 
 /// \enum ABSetting
 [Serializable]
+/// <summary>
+/// Condition for which variants a setting applies to.
+/// </summary>
 public enum ABSetting
 {
-    /// <summary>
-    /// Condition for which variants a setting applies to.
-    /// </summary>
     None,
     A,
     B,

@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Kind of request an operation makes.
+/// </summary>
 public enum ParseOperationType
 {
-    /// <summary>
-    /// Kind of request an operation makes.
-    /// </summary>
     Normal = 0,
     User,
     Login

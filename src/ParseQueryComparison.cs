@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Comparison operators for a query.
+/// </summary>
 public enum ParseQueryComparison
 {
-	/// <summary>
-	/// Comparison operators for a query.
-	/// </summary>
 	Equal = 0,
 	NotEqual,
 	LessThan,

@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Kind of social action.
+/// </summary>
 public enum SocialEventType
 {
-    /// <summary>
-    /// Kind of social action.
-    /// </summary>
     Facebook,
     Twitter,
     AskForReview,
