@@ -56,10 +56,9 @@ public class PurchasableCountEntry : SimplePurchasableData
 			AnalyticsManager.SessionEvent("ItemPurchase.Utility", analyticsString);
 			AnalyticsManager.ReportSession();
 
-			GameManager gm = GameManager.instance;
 			// Buying utility items can change upgrade-related challenge progress, so it is
 			// recomputed after every successful purchase.
-			gm.UpdateUpgradableChallenges();
+			GameManager.instance.UpdateUpgradableChallenges();
 		}
 		else
 		{

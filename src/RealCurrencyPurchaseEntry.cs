@@ -24,7 +24,7 @@ public class EquippableEntry : SimplePurchasableData
 	protected override Transform CreateIfValid()
 	{
 		// The slot id picks the row prefab; any slot other than this one gets the decal layout.
-		if(slot.id == 2141440641)
+		if(slot.id == GameManager.slot_ship)
 		{
 			return Pool.Instantiate(AssetManager.instance.GetAsset<Transform>("EquippableEntry"));
 		}
@@ -101,7 +101,7 @@ public class EquippableEntry : SimplePurchasableData
 				//	-----------------------
 				//	Engine
 				//	-----------------------
-				if((int)slot == 2141440641)
+				if((int)slot == GameManager.slot_ship)
 				{
 					// A direct cast, so an entry of another type under this id throws here rather
 					// than skipping analytics.
@@ -121,7 +121,7 @@ public class EquippableEntry : SimplePurchasableData
 					GameManager.UpdateShip();
 					SaveDataInterface.Save();
 				}
-				else if ((int)slot == 1016102491)
+				else if ((int)slot == GameManager.slot_decal)
 				{
 					// Uses "as", so a missing type match only skips the analytics event; the item
 					// is still equipped.

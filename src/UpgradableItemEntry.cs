@@ -123,7 +123,6 @@ public class UpgradableItemEntry : InGamePurchasableData
 	public int GetLevelIndex()
 	{
 		int i = 0;
-		i = 0;
 
 		while(i < individualItems.Length)
 		{
