@@ -2,11 +2,11 @@ using UnityEngine;
 
 /// \enum BundleType
 /// \brief All possible bundle types.
+/// <summary>
+/// Kind of content a bundle carries.
+/// </summary>
 public enum BundleType
 {
-    /// <summary>
-    /// Kind of content a bundle carries.
-    /// </summary>
     Level,
     Assets,
     Music

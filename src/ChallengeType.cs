@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Whether a goal is a challenge or an achievement.
+/// </summary>
 public enum ChallengeType
 {
-    /// <summary>
-    /// Whether a goal is a challenge or an achievement.
-    /// </summary>
     Challenge,
     Achievement
 }
