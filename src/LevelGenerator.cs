@@ -344,8 +344,8 @@ public class LevelGenerator : MonoBehaviour
       {
         // The 25 unit pull-back puts the marker just before the recorded distance. bestDistance is
         // then zeroed so the record marker is placed only once per run.
-        float recordDistance = (float)(this.bestDistance - 25);
-        if ((recordDistance <= 0f ? false : recordDistance < this.activeLevelLength))
+        float recordDistance = this.bestDistance - 25;
+        if (recordDistance > 0f && recordDistance < this.activeLevelLength)
         {
           Vector3 direction = (exitPoint.position - this.curHallway.junctionSegment.turnPoint.position).normalized;
           float recordOffset = recordDistance - prevLevelLength;
@@ -371,7 +371,7 @@ public class LevelGenerator : MonoBehaviour
           {
             float score = this.leaderboardScores[this.leaderboardScoreIdx].score;
             float scoreDistance = score - 25f;
-            if ((scoreDistance <= 0f ? false : scoreDistance < this.activeLevelLength))
+            if (scoreDistance > 0f && scoreDistance < this.activeLevelLength)
             {
               Vector3 scoreDirection = (exitPoint.position - this.curHallway.junctionSegment.turnPoint.position).normalized;
               float scoreOffset = scoreDistance - prevLevelLength;
@@ -662,12 +662,11 @@ public class LevelGenerator : MonoBehaviour
     }
     Transform newObj = Pool.Instantiate(prefab, Vector3.zero, rotation);
     LegoBase lego = newObj.GetComponent<LegoBase>();
-    if ((isFirst ? false : lego != null))
+    if (!isFirst && lego != null)
     {
       // The object was spawned at the origin, so its entry point's world position equals its
       // offset from the root; subtracting it moves the entry point onto the previous exit.
-      Vector3 position = prevExitPoint.position - lego.entryPoint.position;
-      newObj.position = position;
+      newObj.position = prevExitPoint.position - lego.entryPoint.position;
       this.CheckObjectForSpawners(newObj, theHallway);
     }
     return lego;
@@ -681,17 +680,17 @@ public class LevelGenerator : MonoBehaviour
       LegoObstacle obstacle = newObj.GetComponent<LegoObstacle>();
       for (int i = 0; i < spawners.Length; i++)
       {
-        if (!(spawners[i] == null))
+        if (spawners[i] != null)
         {
           Transform prefab = spawners[i].GetPrefab();
-          if (!(prefab == null))
+          if (prefab != null)
           {
             Transform spawned = Pool.Instantiate(prefab, spawners[i].transform.position, spawners[i].transform.rotation);
             if (spawned != null)
             {
               // The power-up flag is set only for a PowerupSpawner on an obstacle marked
               // isPowerup, which blocks further power-up obstacles in this hallway.
-              if ((!(spawners[i].GetType() == typeof(PowerupSpawner)) || !(obstacle != null) ? false : obstacle.isPowerup))
+              if (spawners[i].GetType() == typeof(PowerupSpawner) && obstacle != null && obstacle.isPowerup)
               {
                 this.hasSpawnedPowerup = true;
                 spawned.rotation = theHallway.GetObstacleStartPoint().rotation;
@@ -707,7 +706,7 @@ public class LevelGenerator : MonoBehaviour
 
   public void RemoveSpawnedObject(Transform t)
   {
-    if ((this.curHallway == null ? false : this.curHallway.spawnedObjects.Contains(t)))
+    if (this.curHallway != null && this.curHallway.spawnedObjects.Contains(t))
     {
       this.curHallway.spawnedObjects.Remove(t);
     }
@@ -719,7 +718,7 @@ public class LevelGenerator : MonoBehaviour
     float distance = 0f;
     for (int i = 0; i < tutorialInfo.tutorialObjects.Count; i++)
     {
-      if ((tutorialInfo.tutorialObjects[i].prefab == null ? true : !tutorialInfo.tutorialObjects[i].isUsable))
+      if (tutorialInfo.tutorialObjects[i].prefab == null || !tutorialInfo.tutorialObjects[i].isUsable)
       {
         continue;
       }
@@ -793,7 +792,7 @@ public class LevelGenerator : MonoBehaviour
             {
               continue;
             }
-            if ((!obstacle.isPowerup ? false : this.hasSpawnedPowerup))
+            if (obstacle.isPowerup && this.hasSpawnedPowerup)
             {
               continue;
             }
@@ -818,7 +817,7 @@ public class LevelGenerator : MonoBehaviour
                   // The allowed turn from the last angle grows with the gap: floor(1.8 × distance)
                   // degrees. For example, 20 units allows 36 degrees and 50 allows 90.
                   // Collectibles ignore this limit.
-                  if ((obstacle.isCollectible ? true : Mathf.Abs(lastAngle - candidateAngle) <= Mathf.Floor(1.8f * distSinceLastObstacle)))
+                  if (obstacle.isCollectible || Mathf.Abs(lastAngle - candidateAngle) <= Mathf.Floor(MAX_ANGLE_DELTA_PER_MIN_DIST * distSinceLastObstacle))
                   {
                     if (!hasUsableAngle)
                     {
@@ -834,7 +833,7 @@ public class LevelGenerator : MonoBehaviour
         }
         // Only when some obstacle fits and the skip roll passes; otherwise the cursor moves ahead
         // by 5 and tries again, widening the allowed angle.
-        if ((this.usableObstacles.Count <= 0 ? false : (double)UnityEngine.Random.Range(0f, 1f) > (double)GameManager.curTuningData.skipObstacleChance))
+        if (this.usableObstacles.Count > 0 && UnityEngine.Random.Range(0f, 1f) > GameManager.curTuningData.skipObstacleChance)
         {
           distSinceLastObstacle = 0f;
           LegoObstacle chosenObstacle = this.usableObstacles[UnityEngine.Random.Range(0, this.usableObstacles.Count)];
@@ -909,7 +908,7 @@ public class LevelGenerator : MonoBehaviour
     float baseAngle = prefabObstacle.usableAngles[UnityEngine.Random.Range(0, prefabObstacle.usableAngles.Count)];
     // A 50% flip by 180 degrees mirrors the obstacle around the tube. lastAngle is then wrapped
     // into (-180, 180).
-    float angle = baseAngle + (float)(UnityEngine.Random.Range(0, 2) * 180);
+    float angle = baseAngle + UnityEngine.Random.Range(0, 2) * 180;
     this.PlaceObstacle(lo, prefabObstacle, startPoint, theHallway, baseAngle, angle, ref lastAngle, ref curLength, isMultiObstacle);
   }
 
@@ -1003,13 +1002,13 @@ public class LevelGenerator : MonoBehaviour
         bool tooLong = spreadEnd > hallwayLength;
         // -1 entries never conflict. When the spread has no angle yet, it takes the first obstacle
         // angle it meets instead of aborting.
-        bool badAngle = (overlayInfo.angles[i] == -1f ? false : overlayInfo.angles[i] != curAngle);
+        bool badAngle = overlayInfo.angles[i] != -1f && overlayInfo.angles[i] != curAngle;
         if (overlayInfo.angles[i] + 180f == curAngle)
         {
           badAngle = false;
         }
         prevOverlayAngle = overlayInfo.angles[i];
-        if ((!badAngle ? false : curAngle == -1f))
+        if (badAngle && curAngle == -1f)
         {
           curAngle = overlayInfo.angles[i];
           if (this.debugPrintOnce)
@@ -1017,13 +1016,13 @@ public class LevelGenerator : MonoBehaviour
             GeneratedPlugin.DebugLog(string.Concat(new object[] { "    bad angle detected for overlay at dist ", overlayInfo.positions[i], ", but since curAngle == -1 we will set it to match the curObstacle angle of: ", curAngle }));
           }
         }
-        else if ((tooLong ? true : badAngle))
+        else if (tooLong || badAngle)
         {
-          if ((this.debugPrintOnce ? tooLong : false))
+          if (this.debugPrintOnce && tooLong)
           {
             GeneratedPlugin.DebugLog("    ABORTING: spread longer than hallway");
           }
-          if ((this.debugPrintOnce ? badAngle : false))
+          if (this.debugPrintOnce && badAngle)
           {
             GeneratedPlugin.DebugLog("    ABORTING: angle was bad");
           }
@@ -1051,7 +1050,7 @@ public class LevelGenerator : MonoBehaviour
           }
           else
           {
-            curAngle = (float)(45 * UnityEngine.Random.Range(0, 3));
+            curAngle = 45 * UnityEngine.Random.Range(0, 3);
           }
           if (this.debugPrintOnce)
           {
@@ -1088,8 +1087,8 @@ public class LevelGenerator : MonoBehaviour
         theHallway.spawnedObjects.Add(coin);
         this.CheckObjectForSpawners(coin, theHallway);
       }
-      coinPosition = coinPosition + forward * 5f;
-      distance = distance + 5f;
+      coinPosition = coinPosition + forward * DIST_BETWEEN_COINS;
+      distance = distance + DIST_BETWEEN_COINS;
     }
   }
 
