@@ -52,20 +52,20 @@ public class TuningDataEntry
     /// Counts in the current cycle are indexed by enum value; a whole group is cleared once every
     /// slot in it reaches its tuning cap.
     /// </summary>
-    public static int[] categoryWeights = new int[3];
-    public static int[] difficultyWeights_Coins = new int[3];
-    public static int[] difficultyWeights_Obstacles = new int[3];
-    public static int[] obstacleWeights = new int[4];
+    public static int[] categoryWeights = new int[(int)ObstacleCategory.NumObstacleCategories];
+    public static int[] difficultyWeights_Coins = new int[(int)ObstacleDifficulty.NumObstacleDifficulties];
+    public static int[] difficultyWeights_Obstacles = new int[(int)ObstacleDifficulty.NumObstacleDifficulties];
+    public static int[] obstacleWeights = new int[(int)ObstacleType.NumObstacleTypes];
 
 
     /// <summary>
     /// Running totals for the whole session are only zeroed by ClearTotalSpawnCounts, never by the
     /// automatic cycle resets.
     /// </summary>
-    public static int[] total_categoryWeights = new int[3];
-    public static int[] total_difficultyWeights_Coins = new int[3];
-    public static int[] total_difficultyWeights_Obstacles = new int[3];
-    public static int[] total_obstacleWeights = new int[4];
+    public static int[] total_categoryWeights = new int[(int)ObstacleCategory.NumObstacleCategories];
+    public static int[] total_difficultyWeights_Coins = new int[(int)ObstacleDifficulty.NumObstacleDifficulties];
+    public static int[] total_difficultyWeights_Obstacles = new int[(int)ObstacleDifficulty.NumObstacleDifficulties];
+    public static int[] total_obstacleWeights = new int[(int)ObstacleType.NumObstacleTypes];
 
     /// <summary>
     /// A piece is allowed only when no counter it would increase is already at its cap. Powerups
@@ -278,8 +278,6 @@ public class TuningDataEntry
         string obstacles = "        Obstacle Difficulties:\n                  ";
         string types = "        Obstacle Weights:\n                  ";
 
-        string weights_total_helper, coins_total_helper, obstacles_total_helper, types_total_helper;
-
         for(int i = 0; i < categoryWeights.Length; i++)
         {
             string maxViaWeightData = "?";
@@ -296,8 +294,7 @@ public class TuningDataEntry
                     break;
             }
 
-            weights_total_helper = weights + ((ObstacleCategory)i) + "(" + categoryWeights[i] + "/" + maxViaWeightData + ", " + total_categoryWeights[i] + ")  ";
-            weights = weights_total_helper;
+            weights += ((ObstacleCategory)i) + "(" + categoryWeights[i] + "/" + maxViaWeightData + ", " + total_categoryWeights[i] + ")  ";
         }
 
         // Starts at 1 to skip NONE, so index 0 never appears in the dump.
@@ -314,8 +311,7 @@ public class TuningDataEntry
                     break;
             }
 
-            coins_total_helper = coins + ((ObstacleDifficulty)i) + "(" + difficultyWeights_Coins[i] + "/" + maxViaWeightData + ", " + total_difficultyWeights_Coins[i] + ")  ";
-            coins = coins_total_helper;
+            coins += ((ObstacleDifficulty)i) + "(" + difficultyWeights_Coins[i] + "/" + maxViaWeightData + ", " + total_difficultyWeights_Coins[i] + ")  ";
         }
 
         for(int i = 1; i < difficultyWeights_Obstacles.Length; i++) //skip NONE
@@ -331,8 +327,7 @@ public class TuningDataEntry
                     break;
             }
 
-            obstacles_total_helper = obstacles + ((ObstacleDifficulty)i) + "(" + difficultyWeights_Obstacles[i] + "/" + maxViaWeightData + ", " + total_difficultyWeights_Obstacles[i] + ")  ";
-            obstacles = obstacles_total_helper;
+            obstacles += ((ObstacleDifficulty)i) + "(" + difficultyWeights_Obstacles[i] + "/" + maxViaWeightData + ", " + total_difficultyWeights_Obstacles[i] + ")  ";
         }
 
         // Starts at 1 as well, so obstacle type 0 is left out of the dump.
@@ -352,8 +347,7 @@ public class TuningDataEntry
                     break;
             }
 
-            types_total_helper = types + ((ObstacleType)i) + "(" + obstacleWeights[i] + "/" + maxViaWeightData + ", " + total_obstacleWeights[i] + ")  ";
-            types = types_total_helper;
+            types += ((ObstacleType)i) + "(" + obstacleWeights[i] + "/" + maxViaWeightData + ", " + total_obstacleWeights[i] + ")  ";
         }
 
         GeneratedPlugin.DebugLog(weights + "\n" + coins + "\n" + obstacles + "\n" + types);
