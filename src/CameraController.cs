@@ -158,8 +158,8 @@ public class CameraController : MonoBehaviour
 		desiredPosition += UpdateCameraShake();
 
 		// The camera aims at the ship itself, while its position tracks tubePosition.
-		Vector3 lookAtDirection = t.position;
-		Quaternion desiredRotation = Quaternion.LookRotation(lookAtDirection - transform.position, t.up);
+		Vector3 lookAtPosition = t.position;
+		Quaternion desiredRotation = Quaternion.LookRotation(lookAtPosition - transform.position, t.up);
 		Quaternion playerRot = GameManager.playerController.worldRotation;
 
 		// Caps how far the view may differ from the ship's own orientation.

@@ -485,7 +485,7 @@ public class GameManager : MonoBehaviour
 			return;
 		}
 		
-		GUIHudScreen.instance.scoreText.text = Mathf.RoundToInt((float)score).ToString("N0");
+		GUIHudScreen.instance.scoreText.text = Mathf.RoundToInt(score).ToString("N0");
 	}
 
 	private void UpdateCoinText()
@@ -901,7 +901,7 @@ public class GameManager : MonoBehaviour
 		
 		if(powerupLevels == null)
 		{
-			powerupLevels = new int[10];
+			powerupLevels = new int[(int)PowerupTypes.NUM_POWERUPS];
 		}
 		
 		canSpawnPowerups = false;
@@ -1718,7 +1718,7 @@ public class GameManager : MonoBehaviour
 	
 	public void UpdateStats()
 	{
-		int highShotsHit = (int) SaveDataInterface.Get("TotalShotsHit");
+		int totalShotsHit = (int) SaveDataInterface.Get("TotalShotsHit");
 		int coins = InventoryManager.instance.baseCurrency;
 		float multiplier = (float) SaveDataInterface.Get("Multiplier");
 		int highScore = (int) SaveDataInterface.Get("HighScore");
@@ -1729,7 +1729,7 @@ public class GameManager : MonoBehaviour
 		int totalDistance = (int) SaveDataInterface.Get("TotalDistance");
 		int totalCoins = (int) SaveDataInterface.Get("TotalCoins");
 		int totalShotsFired = (int)SaveDataInterface.Get("TotalShotsFired");
-		float totalAccuracy = (totalShotsFired > 0) ? (((float) highShotsHit / (float) totalShotsFired) * 100.0f) : 0;
+		float totalAccuracy = (totalShotsFired > 0) ? (((float) totalShotsHit / (float) totalShotsFired) * 100.0f) : 0;
 		int totalAutoPilots = (int) SaveDataInterface.Get("TotalAutoPilots");
 		int totalCoinCollectors = (int) SaveDataInterface.Get("TotalCoinCollectors");
 		int totalObstaclesDestroyed = (int) SaveDataInterface.Get("TotalObstaclesDestroyed");
@@ -1835,87 +1835,87 @@ public class GameManager : MonoBehaviour
 		} 
 	}
 	
-	public void GetCoinValues(out float one, out float two)
+	public void GetCoinValues(out float smallWeight, out float mediumWeight)
 	{	
 		int coinLevel = GetPowerupLevel(PowerupTypes.CoinValues);
-		one = 100;
-		two = 0;
+		smallWeight = 100;
+		mediumWeight = 0;
 		
 		switch(coinLevel)
 		{
 			case 1:
 				if(distance >= 2000)
 				{
-					one = 50;
-					two = 0;
+					smallWeight = 50;
+					mediumWeight = 0;
 				}
 				else
 				{
-					one = 100;
-					two = 0;
+					smallWeight = 100;
+					mediumWeight = 0;
 				}
 				break;
 			case 2:
 				if(distance >= 1000)
 				{
-					one = 50;
-					two = 50;
+					smallWeight = 50;
+					mediumWeight = 50;
 				}
 				else
 				{
-					one = 100;
-					two = 0;
+					smallWeight = 100;
+					mediumWeight = 0;
 				}
 				break;
 			case 3:
 				if(distance >= 3000)
 				{
-					one = 33;
-					two = 33;
+					smallWeight = 33;
+					mediumWeight = 33;
 				}
 				else if(distance >= 1000)
 				{
-					one = 50;
-					two = 50;
+					smallWeight = 50;
+					mediumWeight = 50;
 				}
 				else
 				{
-					one = 100;
-					two = 0;
+					smallWeight = 100;
+					mediumWeight = 0;
 				}
 				break;
 			case 4:
 				if(distance >= 2500)
 				{
-					one = 33;
-					two = 33;
+					smallWeight = 33;
+					mediumWeight = 33;
 				}
 				else if(distance >= 1000)
 				{
-					one = 50;
-					two = 50;
+					smallWeight = 50;
+					mediumWeight = 50;
 				}
 				else
 				{
-					one = 100;
-					two = 0;
+					smallWeight = 100;
+					mediumWeight = 0;
 				}
 				break;
 			case 5:
 				if(distance >= 2000)
 				{
-					one = 33;
-					two = 33;
+					smallWeight = 33;
+					mediumWeight = 33;
 				}
 				else if(distance >= 1000)
 				{
-					one = 50;
-					two = 50;
+					smallWeight = 50;
+					mediumWeight = 50;
 				}
 				else
 				{
-					one = 100;
-					two = 0;
+					smallWeight = 100;
+					mediumWeight = 0;
 				}
 				break;					
 			default:
@@ -1958,7 +1958,7 @@ public class GameManager : MonoBehaviour
 				menuLoopExplosionPrefab = AssetManager.instance.GetAsset<Transform>("Explosion_menuLoop");
 			}
 			
-			menuLoopExplosion = (Transform)Pool.Instantiate(menuLoopExplosionPrefab, Vector3.zero, Quaternion.identity);
+			menuLoopExplosion = Pool.Instantiate(menuLoopExplosionPrefab, Vector3.zero, Quaternion.identity);
 		}
 	}
 	

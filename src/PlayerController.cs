@@ -352,7 +352,7 @@ public class PlayerController : MonoBehaviour
 		if ( GameManager.instance != null )
 		{
 			if(this.deathEffectPrefab != null)
-				this.deathEffect = (Transform)Pool.Instantiate(deathEffectPrefab, transform.position, transform.rotation);
+				this.deathEffect = Pool.Instantiate(deathEffectPrefab, transform.position, transform.rotation);
 			this.shipParent.gameObject.SetActiveRecursively(false);
 
 			if(GameManager.instance.CanAutoRepair())
@@ -362,7 +362,7 @@ public class PlayerController : MonoBehaviour
 					Transform deathEffect = AssetManager.instance.GetAsset<Transform>(GameManager.instance.shipItem.powerup_scDeathEffectPrefab.name);
 					if(deathEffect != null)
 					{
-						this.autoRepairEffect = (Transform)Pool.Instantiate( deathEffect, shipDriftParent.position, shipDriftParent.rotation );
+						this.autoRepairEffect = Pool.Instantiate( deathEffect, shipDriftParent.position, shipDriftParent.rotation );
 						this.autoRepairEffect.parent = shipDriftParent;
 					}				
 				}
@@ -415,7 +415,7 @@ public class PlayerController : MonoBehaviour
 				Transform rezEffect = AssetManager.instance.GetAsset<Transform>(GameManager.instance.shipItem.powerup_scRespawnEffectPrefab.name);
 				if(rezEffect != null)
 				{
-					this.autoRepairEffect = (Transform)Pool.Instantiate( rezEffect, transform.position, transform.rotation );
+					this.autoRepairEffect = Pool.Instantiate( rezEffect, transform.position, transform.rotation );
 				}
 			}
 
@@ -1028,7 +1028,6 @@ public class PlayerController : MonoBehaviour
 		}
 		
 		this.lastShipRotation = shipRotation;
-		Quaternion testIdealShipRotation;
 		if(isCrashTurning)
 		{
 			shipRotation = Quaternion.RotateTowards(startCrashRotation, idealCrashRotation, GameManager.scaledDeltaTime*1000);
@@ -1039,8 +1038,7 @@ public class PlayerController : MonoBehaviour
 			}
 			else
 			{
-				testIdealShipRotation = InputManager.zRotEuler;
-				idealShipRotation = testIdealShipRotation;
+				idealShipRotation = InputManager.zRotEuler;
 			}
 			// Roll turns at shipRotationSpeed degrees per scaled second. Example: at 180, a 90°
 			// roll takes 0.5 s.
