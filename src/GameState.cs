@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// \enum GameState
+/// <summary>
+/// Invalid is -1, so Splash takes 0 and the others count up from there.
+/// </summary>
 public enum GameState
 {
-    /// <summary>
-    /// Invalid is -1, so Splash takes 0 and the others count up from there.
-    /// </summary>
     Invalid = -1,
     Splash = 0,
     Startup,

@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Each Num* last value is the count of the real values before it.
+/// </summary>
 public enum ObstacleCategory
 {
-    /// <summary>
-    /// Each Num* last value is the count of the real values before it.
-    /// </summary>
     Coins = 0, Powerups, Obstacles, NumObstacleCategories,
 }
 
@@ -18,12 +18,12 @@ public enum ObstacleType
     NonObstacle = 0, SimpleObstacle, MultiObstacle, Destructable, NumObstacleTypes,
 }
 
+/// <summary>
+/// Only the values below NUM_SPAWNABLE_POWERUPS can spawn. CoinValues and WeaponsSystem come
+/// after it, so they are counted in NUM_POWERUPS but never spawn.
+/// </summary>
 public enum PowerupTypes
 {
-    /// <summary>
-    /// Only the values below NUM_SPAWNABLE_POWERUPS can spawn. CoinValues and WeaponsSystem come
-    /// after it, so they are counted in NUM_POWERUPS but never spawn.
-    /// </summary>
     None = 0,
     AutoPilot,
     SuperCoin,

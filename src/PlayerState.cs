@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// \enum PlayerState
+/// <summary>
+/// Invalid is -1, so Spawning takes 0.
+/// </summary>
 public enum PlayerState
 {
-    /// <summary>
-    /// Invalid is -1, so Spawning takes 0.
-    /// </summary>
     Invalid = -1,
     Spawning,
     Active,

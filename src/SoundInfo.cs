@@ -2,12 +2,12 @@ using UnityEngine;
 
 /// \enum SoundInfoTypeEnum
 /// \brief Describes the types of info that a sound can have.
+/// <summary>
+/// Start, Loop and End are the parts of one sound; the Breakable values are separate event
+/// sounds.
+/// </summary>
 public enum SoundInfoTypeEnum
 {
-    /// <summary>
-    /// Start, Loop and End are the parts of one sound; the Breakable values are separate event
-    /// sounds.
-    /// </summary>
     Start,   /// < Intro of a sound.
     Loop,    /// < Looping part of a sound.
     End,     /// < Outro of a sound.
@@ -16,11 +16,11 @@ public enum SoundInfoTypeEnum
 }
 
 /// \enum SoundInfoRolloffMode
+/// <summary>
+/// Rolloff curve for a sound.
+/// </summary>
 public enum SoundInfoRolloffMode
 {
-    /// <summary>
-    /// Rolloff curve for a sound.
-    /// </summary>
     Linear,
     Logarithmic,
     Custom,

@@ -2,11 +2,11 @@ using UnityEngine;
 
 /// \enum SoundRolloffMode
 /// \brief Same as AudioRolloffMode
+/// <summary>
+/// Keep this order the same as AudioRolloffMode so the values line up.
+/// </summary>
 public enum SoundRolloffMode
 {
-    /// <summary>
-    /// Keep this order the same as AudioRolloffMode so the values line up.
-    /// </summary>
     Linear,
     Logarithmic,
     Custom,

@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Swipe direction read from touch input.
+/// </summary>
 public enum Swipe
 {
-    /// <summary>
-    /// Swipe direction read from touch input.
-    /// </summary>
     None,
     Left,
     Right,

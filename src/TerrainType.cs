@@ -1,8 +1,8 @@
+/// <summary>
+/// Surface material, starting at 0.
+/// </summary>
 public enum TerrainType
 {
-    /// <summary>
-    /// Surface material, starting at 0.
-    /// </summary>
     Default = 0,
     Rock,
     MetalPipe,

@@ -2,11 +2,11 @@ using UnityEngine;
 
 /// \enum occlusionCategory
 /// \brief occlusion categories in CRI Atomcraft.
+/// <summary>
+/// Starts at 0, in category order.
+/// </summary>
 public enum occlusionCategory
 {
-    /// <summary>
-    /// Starts at 0, in category order.
-    /// </summary>
     ExtAmbience = 0,
     IntAmbience,
     Hallway,
