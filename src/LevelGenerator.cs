@@ -353,14 +353,14 @@ public class LevelGenerator : MonoBehaviour
           if (recordMarker != null)
           {
             Util.DoReplacements(recordMarker, "heading", Util.GetLocalizedString(937771567u));
-            Util.DoReplacements(recordMarker, "details", string.Concat(this.bestDistance.ToString("N0"), Util.GetLocalizedString(1448940436u)));
+            Util.DoReplacements(recordMarker, "details", this.bestDistance.ToString("N0") + Util.GetLocalizedString(1448940436u));
           }
           theHallway.spawnedObjects.Add(recordMarker);
           this.bestDistance = 0;
         }
         for (int j = 0; j < this.leaderboardScores.Count; j++)
         {
-          GeneratedPlugin.DebugLog(string.Concat(this.leaderboardScores[j].name, ": ", this.leaderboardScores[j].score));
+          GeneratedPlugin.DebugLog(this.leaderboardScores[j].name + ": " + this.leaderboardScores[j].score);
         }
         // leaderboardScoreIdx only moves forward and the loop stops at the first score beyond the
         // current length. Markers therefore come in list order, and a score that is closer than an
@@ -379,7 +379,7 @@ public class LevelGenerator : MonoBehaviour
               if (scoreMarker != null)
               {
                 Util.DoReplacements(scoreMarker, "heading", this.leaderboardScores[this.leaderboardScoreIdx].name);
-                Util.DoReplacements(scoreMarker, "details", string.Concat(this.leaderboardScores[this.leaderboardScoreIdx].score.ToString("N0"), Util.GetLocalizedString(1448940436u)));
+                Util.DoReplacements(scoreMarker, "details", this.leaderboardScores[this.leaderboardScoreIdx].score.ToString("N0") + Util.GetLocalizedString(1448940436u));
               }
               theHallway.spawnedObjects.Add(scoreMarker);
               this.leaderboardScoreIdx++;
@@ -557,7 +557,7 @@ public class LevelGenerator : MonoBehaviour
     // next step on the following frame; a step with nothing to do (already clean, or no exit on
     // that side) falls straight through to the next one in the same frame. Because of this
     // increment, the enum order is the execution order: GenerateUp runs before GenerateRight.
-    this.advanceLevelStep = (LevelGenerator.AdvanceLevelStep)((int)this.advanceLevelStep + 1);
+    this.advanceLevelStep++;
     if (continueNow && this.advanceLevelStep != LevelGenerator.AdvanceLevelStep.Done)
     {
       this.AdvanceGeneration();
@@ -979,7 +979,7 @@ public class LevelGenerator : MonoBehaviour
     {
       if (this.debugPrintOnce)
       {
-        GeneratedPlugin.DebugLog(string.Concat("generating overlays: ", curPos, " / ", hallwayLength));
+        GeneratedPlugin.DebugLog("generating overlays: " + curPos + " / " + hallwayLength);
       }
       float spreadLength = UnityEngine.Random.Range(this.minLengthOfOverlaySpread, this.maxLengthOfOverlaySpread);
       float curAngle = prevOverlayAngle;
@@ -987,8 +987,8 @@ public class LevelGenerator : MonoBehaviour
       float spreadEnd = curPos + spreadLength;
       if (this.debugPrintOnce)
       {
-        GeneratedPlugin.DebugLog(string.Concat(new object[] { "    attempting to generate overlay from ", curPos, " with length ", spreadLength, " and angle ", curAngle, " for to ", curPos + spreadLength }));
-        GeneratedPlugin.DebugLog(string.Concat("    lastCoinAngle: ", lastCoinAngle, ", curAngle: ", curAngle));
+        GeneratedPlugin.DebugLog("    attempting to generate overlay from " + curPos + " with length " + spreadLength + " and angle " + curAngle + " for to " + (curPos + spreadLength));
+        GeneratedPlugin.DebugLog("    lastCoinAngle: " + lastCoinAngle + ", curAngle: " + curAngle);
       }
       for (int i = overlayIdx; i < overlayInfo.angles.Count; i++)
       {
@@ -1013,7 +1013,7 @@ public class LevelGenerator : MonoBehaviour
           curAngle = overlayInfo.angles[i];
           if (this.debugPrintOnce)
           {
-            GeneratedPlugin.DebugLog(string.Concat(new object[] { "    bad angle detected for overlay at dist ", overlayInfo.positions[i], ", but since curAngle == -1 we will set it to match the curObstacle angle of: ", curAngle }));
+            GeneratedPlugin.DebugLog("    bad angle detected for overlay at dist " + overlayInfo.positions[i] + ", but since curAngle == -1 we will set it to match the curObstacle angle of: " + curAngle);
           }
         }
         else if (tooLong || badAngle)
@@ -1054,7 +1054,7 @@ public class LevelGenerator : MonoBehaviour
           }
           if (this.debugPrintOnce)
           {
-            GeneratedPlugin.DebugLog(string.Concat("    angle was -1, lastCoinAngle was ", lastCoinAngle, ", setting curAngle to: ", curAngle));
+            GeneratedPlugin.DebugLog("    angle was -1, lastCoinAngle was " + lastCoinAngle + ", setting curAngle to: " + curAngle);
           }
         }
         this.SpawnCoins(theHallway, curPos, spreadLength, curAngle);
@@ -1069,7 +1069,7 @@ public class LevelGenerator : MonoBehaviour
   {
     if (this.debugPrintOnce)
     {
-      GeneratedPlugin.DebugLog(string.Concat(new object[] { "    overlay: ", startPos, " to ", startPos + length, " at angle: ", angle }));
+      GeneratedPlugin.DebugLog("    overlay: " + startPos + " to " + (startPos + length) + " at angle: " + angle);
     }
     float distance = 0f;
     Quaternion rotation = theHallway.hallwaySegments[0].entryPoint.rotation;
